@@ -1,0 +1,49 @@
+using UnityEngine;
+
+namespace TMPro.Examples {
+	/// <summary>
+	/// Spawns NumberOfNPC yellow "@" labels at the origin to compare text rendering. SpawnType 0
+	/// uses TextMesh Pro and any other value uses legacy TextMesh.
+	/// </summary>
+	public class Benchmark03 : MonoBehaviour
+	{
+		public int SpawnType = 0;
+		public int NumberOfNPC = 12;
+		public Font TheFont;
+		
+		void Awake() {
+		}
+		
+		void Start()
+		{
+			for (int i = 0; i < NumberOfNPC; i++)
+			{
+				if (SpawnType == 0)  // TEXT MESH PRO
+				{
+					GameObject go = new GameObject();
+					go.transform.position = new Vector3(0, 0, 0);
+					TextMeshPro textMeshPro = go.AddComponent<TextMeshPro>();
+					textMeshPro.alignment = TMPro.TextAlignmentOptions.Center;
+					textMeshPro.fontSize = 96;
+					textMeshPro.text = "@";
+					textMeshPro.color = new Color32(255, 255, 0, 255);
+				}
+				else  //Legacy
+				{
+					GameObject go = new GameObject();
+					go.transform.position = new Vector3(0, 0, 0);
+					TextMesh textMesh = go.AddComponent<TextMesh>();
+					// The legacy path requires TheFont, whose material is assigned to the
+					// renderer.
+					textMesh.GetComponent<Renderer>().sharedMaterial = TheFont.material;
+					textMesh.font = TheFont;
+					textMesh.anchor = TextAnchor.MiddleCenter;
+					textMesh.fontSize = 96;
+					textMesh.color = new Color32(255, 255, 0, 255);
+					textMesh.text = "@";
+				}
+
+			}
+		}
+	}
+}
