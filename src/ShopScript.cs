@@ -210,7 +210,7 @@ public class ShopScript: MonoBehaviour{
 		} 
 	}
 
-	private void buyHeart()
+	public void buyHeart()
 	{
 
 		if(GameDataScript.Coins < HEART_PRICE)
