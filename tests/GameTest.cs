@@ -1,0 +1,51 @@
+// Shared set-up: each test loads the start program's scene with its own save folder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// the game's state is static: one test at a time
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	protected readonly string SaveFolder = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));
+	protected readonly List<string> Log = new List<string> ();
+
+	protected GameTest ()
+	{
+		Host.Log = line => Log.Add (line);
+	}
+
+	// loads the scene as the start program does and lets it settle
+	protected void Start ()
+	{
+		Scene.Load (SaveFolder);
+		Host.Wait (0.5f);
+	}
+
+	// leaves the game and loads it again from the same save
+	protected void Restart ()
+	{
+		Host.Quit ();
+		Host.Unload ();
+		Start ();
+	}
+
+	protected void Click (string name)
+	{
+		Assert.True (Host.Click (name), "no pressable button " + name);
+		Host.Wait (0.5f);
+	}
+
+	protected string Screen => Host.Screen ();
+
+	public void Dispose ()
+	{
+		Host.Unload ();
+		Host.Log = Console.WriteLine;
+		if (Directory.Exists (SaveFolder))
+			Directory.Delete (SaveFolder, true);
+	}
+}
