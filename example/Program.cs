@@ -4,7 +4,7 @@ using System.Globalization;
 using System.IO;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	static void Main (string[] args)
 	{
@@ -63,6 +63,15 @@ static class Program
 	// the second scene: the text library's Benchmark03 example ("benchmark legacy": legacy TextMesh)
 	static void Benchmark (int spawnType)
 	{
+		LoadBenchmark (spawnType);
+		Host.Step (Host.FrameTime);
+		Console.Write (Host.Screen ());
+		Host.Unload ();
+	}
+
+	// builds and loads that scene (the tests load it too)
+	public static void LoadBenchmark (int spawnType)
+	{
 		Host.Building = true;
 		var root = new GameObject ("Benchmark03");
 		var bench = root.AddComponent<TMPro.Examples.Benchmark03> ();
@@ -70,8 +79,5 @@ static class Program
 		bench.TheFont = Resources.Load<Font> ("Fonts/Arial");
 		Host.Building = false;
 		Host.Load (root);
-		Host.Step (Host.FrameTime);
-		Console.Write (Host.Screen ());
-		Host.Unload ();
 	}
 }

@@ -79,6 +79,7 @@ public static partial class Scene
 	{
 		System.IO.Directory.CreateDirectory (saveFolder);
 		Application.persistentDataPath = saveFolder;
+		GameDataScript.gameData = null;   // as in a new run: none yet when the menu's OnEnable runs (tests load again)
 		Host.Building = true;
 		BuildPrefabs ();
 		BuildGameData ();

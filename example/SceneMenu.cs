@@ -227,6 +227,7 @@ public static partial class Scene
 			Add<MenuDuckScript> (duck);
 			var body = Add<Rigidbody2D> (duck);
 			body.gravityScale = 0.1f;
+			body.drag = 0.3f;   // MenuDuckScript only moves them up: the drag keeps their speed from growing
 		}
 	}
 

@@ -8,6 +8,7 @@ namespace UnityEngine
 	{
 		public Vector2 velocity;
 		public float gravityScale = 1f;
+		public float drag;   // linear drag: slows the body, so a fall reaches a top speed
 	}
 
 	public class Collider2D : Behaviour
@@ -111,6 +112,7 @@ namespace UnityEngine
 		static void Move (Rigidbody2D rb, float dt)
 		{
 			rb.velocity += gravity * rb.gravityScale * dt;
+			rb.velocity *= 1f / (1f + dt * rb.drag);
 			rb.transform.position += (Vector3)(rb.velocity * dt);
 		}
 
