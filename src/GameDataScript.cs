@@ -56,12 +56,6 @@ public class GameDataScript : MonoBehaviour {
 		storyLevelSetting = "meadows";
 	}
 
-	// the data goes with the game: a new start has none until Awake (MenuUiScript.OnEnable checks)
-	void OnDisable ()
-	{
-		gameData = null;
-	}
-
 	public static void ChangeState (GameState state)
 	{
 		gameState = state;

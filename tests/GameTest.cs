@@ -16,6 +16,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest ()
 	{
 		Host.Log = line => Log.Add (line);
+		Host.Errors.Clear ();
 	}
 
 	// loads the scene as the start program does and lets it settle
