@@ -34,6 +34,17 @@ public class GameDataScript : MonoBehaviour {
 	public delegate void changeState();
 	public static event changeState onChangeState;
 
+	// a relaunch (the host unloads the scene) starts, like a new process, without the last run's data
+	static GameDataScript ()
+	{
+		Host.Unloading += () => {
+			gameData = null; levelsdata = null; tutorialData = null;
+			hatsdata = headsdata = bodysdata = pantsdata = null;
+			gameMode = "arcade"; subGameMode = SubGameModes.score; gameState = GameState.menu;
+			GameplayActive = true; isShopOpen = false; forceMenu = 0; storyLevelSetting = "meadows";
+		};
+	}
+
 	void Awake ()
 	{
 		GDEDataManager.Init ("gde_data", false);

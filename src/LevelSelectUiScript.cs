@@ -115,6 +115,7 @@ public class LevelSelectUiScript : MonoBehaviour {
 
     public void SetLevelForStoryTut()
     {
+        currentLevel = -1;
         SetLevel(-1);
     }
 
@@ -230,7 +231,7 @@ public class LevelSelectUiScript : MonoBehaviour {
         }
 
         // These checks use the field currentLevel, not the Level argument, so they act on the last
-        // level chosen by navigation even when SetLevel(-1) is called from the story tutorial.
+        // level chosen by navigation.
         if (currentLevel == 1 && GameDataScript.gameData.level2unlocked)
         {
             GameDataScript.gameData.currentLevel = 1;

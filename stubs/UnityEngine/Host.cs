@@ -245,10 +245,29 @@ namespace UnityEngine
 			Input.Reset ();
 			Time.timeScale = 1f;
 			QuitRequested = false;
+			DropDeadHandlers ();
 			try {
 				Unloading?.Invoke ();
 			} catch (Exception ex) {
 				Report (ex, "Unloading");
+			}
+		}
+
+		// as a new process would: the scripts' static events forget the handlers of the unloaded scripts
+		static void DropDeadHandlers ()
+		{
+			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies ()) {
+				Type[] types;
+				try { types = asm.GetTypes (); } catch (ReflectionTypeLoadException) { continue; }
+				foreach (var t in types)
+					if (typeof (MonoBehaviour).IsAssignableFrom (t) && !t.ContainsGenericParameters)
+						foreach (var f in t.GetFields (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+							if (!f.IsInitOnly && !f.IsLiteral && f.GetValue (null) is Delegate d) {
+								foreach (var h in d.GetInvocationList ())
+									if (h.Target is MonoBehaviour)
+										d = Delegate.Remove (d, h);
+								f.SetValue (null, d);
+							}
 			}
 		}
 
