@@ -79,7 +79,12 @@ public static partial class Scene
 	{
 		System.IO.Directory.CreateDirectory (saveFolder);
 		Application.persistentDataPath = saveFolder;
-		GameDataScript.gameData = null;   // as in a new run: none yet when the menu's OnEnable runs (tests load again)
+		// as in a new run of the program (tests load again): no data yet when the menu's OnEnable runs
+		GameDataScript.gameData = null; GameDataScript.levelsdata = null; GameDataScript.tutorialData = null;
+		GameDataScript.hatsdata = GameDataScript.headsdata = GameDataScript.bodysdata = GameDataScript.pantsdata = null;
+		GameDataScript.gameMode = "arcade"; GameDataScript.subGameMode = GameDataScript.SubGameModes.score;
+		GameDataScript.gameState = GameDataScript.GameState.menu; GameDataScript.GameplayActive = true;
+		GameDataScript.isShopOpen = false; GameDataScript.forceMenu = 0; GameDataScript.storyLevelSetting = "meadows";
 		Host.Building = true;
 		BuildPrefabs ();
 		BuildGameData ();

@@ -34,17 +34,6 @@ public class GameDataScript : MonoBehaviour {
 	public delegate void changeState();
 	public static event changeState onChangeState;
 
-	// a relaunch (the host unloads the scene) starts, like a new process, without the last run's data
-	static GameDataScript ()
-	{
-		Host.Unloading += () => {
-			gameData = null; levelsdata = null; tutorialData = null;
-			hatsdata = headsdata = bodysdata = pantsdata = null;
-			gameMode = "arcade"; subGameMode = SubGameModes.score; gameState = GameState.menu;
-			GameplayActive = true; isShopOpen = false; forceMenu = 0; storyLevelSetting = "meadows";
-		};
-	}
-
 	void Awake ()
 	{
 		GDEDataManager.Init ("gde_data", false);
@@ -56,15 +45,6 @@ public class GameDataScript : MonoBehaviour {
 		headsdata = new GDEClothesData (GDEItemKeys.Clothes_Heads);
 		bodysdata = new GDEClothesData (GDEItemKeys.Clothes_Bodies);
 		pantsdata = new GDEClothesData (GDEItemKeys.Clothes_Pants);
-
-		// a fresh start of the game starts from these, whatever a previous run left behind
-		gameMode = "arcade";
-		subGameMode = SubGameModes.score;
-		gameState = GameState.menu;
-		GameplayActive = true;
-		isShopOpen = false;
-		forceMenu = 0;
-		storyLevelSetting = "meadows";
 	}
 
 	public static void ChangeState (GameState state)
