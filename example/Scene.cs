@@ -91,7 +91,8 @@ public static partial class Scene
 		LinkMenu ();
 		LinkGame ();
 		Host.Building = false;
-		foreach (var root in new[] { Hud, Tutorial, MenuStage, GameStage, MapStage, ShopStage, GameData })
+		// the menu before the tutorial: its scripts start before the onboarding hides it
+		foreach (var root in new[] { Hud, MenuStage, Tutorial, GameStage, MapStage, ShopStage, GameData })
 			Host.Load (root);
 	}
 }
