@@ -79,6 +79,12 @@ public static partial class Scene
 	{
 		System.IO.Directory.CreateDirectory (saveFolder);
 		Application.persistentDataPath = saveFolder;
+		// a launch: no data loaded yet, arcade mode and the first ammo, whatever an earlier scene of this process left behind
+		GameDataScript.gameData = null;
+		GameDataScript.levelsdata = null;
+		GameDataScript.gameMode = "arcade";
+		GameplayMasterScript.MaxAmmo = 100;
+		GameplayMasterScript.Ammo = 50;
 		Host.Building = true;
 		BuildPrefabs ();
 		BuildGameData ();

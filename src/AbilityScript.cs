@@ -54,6 +54,7 @@ public class AbilityScript : MonoBehaviour
                 abilityData = new GameDataEditor.GDEAbilityData(GameDataEditor.GDEItemKeys.Ability_AbilityCatch);
                 reloadTime = abilityData.reloadTime;
                 activeTime = abilityData.activeTime;
+                activeFor = abilityData.activeTime;
                 isUnlocked = abilityData.isUnlocked;
                 if(GameDataScript.gameMode == "story")
                 {
@@ -89,6 +90,7 @@ public class AbilityScript : MonoBehaviour
                 abilityData = new GameDataEditor.GDEAbilityData(GameDataEditor.GDEItemKeys.Ability_AbilityFart);
                 reloadTime = abilityData.reloadTime;
                 activeTime = abilityData.activeTime;
+                activeFor = abilityData.activeTime;
                 isUnlocked = abilityData.isUnlocked;
                 if (GameDataScript.gameMode == "story")
                 {

@@ -9,6 +9,9 @@ public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceM
 	public readonly Dictionary<string, long> BestScores = new Dictionary<string, long>();
 	public readonly List<string> Achievements = new List<string>();
 
+	// a new scene is a new launch of the app: it starts signed out (the game connects again)
+	public UM_GameServiceManager() { Host.Unloading += () => IsConnected = false; }
+
 	public void Connect()
 	{
 		IsConnected = true;
