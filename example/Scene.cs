@@ -85,6 +85,7 @@ public static partial class Scene
 		GameDataScript.gameMode = "arcade"; GameDataScript.subGameMode = GameDataScript.SubGameModes.score;
 		GameDataScript.gameState = GameDataScript.GameState.menu; GameDataScript.GameplayActive = true;
 		GameDataScript.isShopOpen = false; GameDataScript.forceMenu = 0; GameDataScript.storyLevelSetting = "meadows";
+		GameplayMasterScript.MaxAmmo = 100; GameplayMasterScript.Ammo = 50;
 		Host.Building = true;
 		BuildPrefabs ();
 		BuildGameData ();
