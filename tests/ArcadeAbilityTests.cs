@@ -11,7 +11,6 @@ public class ArcadeAbilityTests : GameTest
 	// a save past the onboarding (and the story-mode hint), prepared through the game's data, then a relaunch
 	void Ready (Action prepare = null)
 	{
-		Host.Errors.Clear ();   // left by an earlier test
 		Start ();
 		GameDataScript.tutorialData.boadingCompleted = true;
 		GameDataScript.tutorialData.tuts[23].done = true;

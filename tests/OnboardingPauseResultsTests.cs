@@ -7,8 +7,6 @@ using Xunit;
 
 public class OnboardingPauseResultsTests : GameTest
 {
-	public OnboardingPauseResultsTests () => Host.Errors.Clear ();
-
 	static int Tut => GameDataScript.tutorialData.activeTutorial;
 	static float DuckY => GameObject.FindGameObjectWithTag ("Duck").transform.position.y;
 	int ends;

@@ -10,7 +10,6 @@ public class PetCardPackTests : GameTest
 	// the menu past the onboarding, with these coins and pet level, on a new day or not
 	void Menu (int coins, int petLevel = 0, bool newDay = false)
 	{
-		Host.Errors.Clear ();
 		Start ();
 		var tut = GameDataScript.tutorialData;
 		tut.boadingCompleted = true;

@@ -11,7 +11,6 @@ public class PlayScreenMapStoryTests : GameTest
 	// a save past the onboarding and its story tip, on the play screen's story field
 	void Menu (Action prepare = null)
 	{
-		Host.Errors.Clear ();
 		Start ();
 		GameDataScript.tutorialData.boadingCompleted = true;
 		GameDataScript.tutorialData.tuts[23].done = true;

@@ -7,8 +7,6 @@ using Xunit;
 // jobs 16 shop, 17 options, 18 menu and HUD, 19 the TMPro benchmark
 public class ShopOptionsMenuTests : GameTest
 {
-	public ShopOptionsMenuTests () { Host.Errors.Clear (); }
-
 	// a save past the onboarding, plus 'item.field':value pairs, then the scene
 	void StartWith (string values = "")
 	{
