@@ -17,17 +17,23 @@ public class StoryRoundLivesTests : GameTest
 		System.IO.File.WriteAllText (System.IO.Path.Combine (SaveFolder, "gde_data_saved.json"),
 			"{\"Tutorial.boadingCompleted\": true, \"Tutorial.tuts[23].done\": true, \"Levels.highestUnlocked\": " + unlocked + more + "}");
 		GameDataScript.gameData = null;   // as in a new process (GameData loads last)
+		UnityEngine.Random.InitState (7);
 		Start ();
 	}
 
 	// menu -> play screen (story page) -> map -> stone -> pre-level overlay -> play
 	void OpenLevel (int n)
 	{
+		OpenMap ();
+		Click ("Level" + n);
+		Assert.True (Host.Click ("PlayLevel"));
+	}
+
+	void OpenMap ()
+	{
 		Click ("lPlay");
 		Click ("PreviousLevel");
 		Click ("PlayButton");
-		Click ("Level" + n);
-		Assert.True (Host.Click ("PlayLevel"));
 	}
 
 	static GameObject Find (string path) => GameObject.Find (path);
@@ -119,6 +125,139 @@ public class StoryRoundLivesTests : GameTest
 		Assert.Equal (game.score >= Lvl (n).starScore1, Find ("Star1").transform.GetChild (1).gameObject.activeSelf);
 		Host.Wait (60);
 		Assert.Contains ("congratsText: " + LEManager.Get (LEKeys.congratulation), Screen);
+		Assert.Empty (Host.Errors);
+	}
+
+	// the score a round ends with (a round's score, as hits would make it), then the duck falls
+	void EndWith (int score)
+	{
+		Host.Step (Host.FrameTime);
+		Game.score = score;
+		Host.Wait (15);
+	}
+
+	[Fact]
+	public void FailedRoundShowsTheLoseScreenAndCostsALifeWithItsTimestamp ()
+	{
+		Prepare (1);
+		OpenLevel (1);
+		Host.Wait (10);   // no throws: the duck lands
+		Assert.Contains ("loseText: " + LEManager.Get (LEKeys.levelfailed), Screen);
+		Assert.Contains ("descriptionText: " + LEManager.Get (LEKeys.scoremodedescription), Screen);
+		Assert.Contains ("heartsAmountText: 4", Screen);
+		Assert.Matches ("heartsCountdownText: (20:00|19:59)", Screen);
+		var stamp = DateTime.FromBinary (long.Parse (GameDataScript.gameData.loseLifeTimeStamp));
+		Assert.InRange ((DateTime.Now - stamp).TotalSeconds, 0, 60);
+		Click ("StoryHome");
+		Assert.Contains ("MapHome", Screen);
+		Host.Quit ();
+		Host.Unload ();
+		GameDataScript.gameData = null;
+		Start ();
+		Assert.Equal (4, GameDataScript.gameData.lifesLeft);
+		Assert.Empty (Host.Errors);
+	}
+
+	// the lose screen lights a star only for a score strictly above its threshold; goal per mission
+	[Theory]
+	[InlineData (2, 10, 0, "timedmodedescription", "Mode_timed")]   // stars 10/20/30: equal is no star
+	[InlineData (4, 16, 2, "coinmodedescription", "Mode_Coins")]    // 5/15/25
+	[InlineData (6, 16, 3, "flymodedescription", "Mode_Fly")]       // 3/9/15
+	[InlineData (7, 31, 1, "feedmodedescription", "Mode_Feed")]     // 30/45/65
+	public void LoseScreenStarsAreStrictAndTheGoalFollowsTheMission (int n, int score, int stars, string key, string image)
+	{
+		Prepare (7);
+		OpenLevel (n);
+		EndWith (score);
+		Assert.Contains ("descriptionText: " + LEManager.Get (key), Screen);
+		Assert.EndsWith (image, Find ("levelGoalImg").GetComponent<Image> ().sprite.name);
+		for (int i = 1; i <= 3; i++)
+			Assert.Equal (i <= stars, Find ("endscreenoverlayStoryLose/star" + i + "GO") != null);
+		Assert.Equal (4, GameDataScript.gameData.lifesLeft);
+	}
+
+	[Fact]
+	public void WinCountsTheScoreUpPopsStarsAndUnlocksTheNextLevel ()
+	{
+		Prepare (1);
+		OpenLevel (1);
+		Play (() => Shown ("levelCheckmark"), 200);
+		int score = Game.score;
+		Host.Wait (60);
+		Assert.Contains ("levelText: LEVEL 1 " + LEManager.Get (LEKeys.completed), Screen);
+		Assert.Contains ("scoreText: " + score, Screen);
+		Assert.True (Shown ("endscreenoverlayStory/star1GO"));
+		Assert.Equal (score, Lvl (1).score);
+		Assert.Equal (2, GameDataScript.levelsdata.highestUnlocked);
+		Click ("StoryHome");
+		Click ("Level2");
+		Assert.Contains ("levelText: Level 2", Screen);
+		Assert.Equal (5, GameDataScript.gameData.lifesLeft);
+		Assert.Empty (Host.Errors);
+	}
+
+	// best score kept (ties overwrite), the rating follows the last win's score, as the code says
+	[Fact]
+	public void ReplayKeepsTheBestScoreAndRatesTheLastWin ()
+	{
+		Prepare (3);
+		OpenLevel (1);
+		EndWith (40);   // stars 10/25/40
+		Assert.Equal (3, Lvl (1).starRating);
+		Assert.Contains ("scoreText: 40", Screen);
+		Click ("StoryReplay");
+		EndWith (12);
+		Assert.Equal (40, Lvl (1).score);
+		Assert.Equal (1, Lvl (1).starRating);
+		Assert.Equal (3, GameDataScript.levelsdata.highestUnlocked);   // a replay unlocks nothing
+	}
+
+	// winning level 20 opens blizzard, 40 inferno, each with its achievement; 60 is the last
+	[Theory]
+	[InlineData (20, 1, "unlocklevel2", 21)]
+	[InlineData (40, 2, "unlocklevel3", 41)]
+	[InlineData (60, 0, null, 60)]
+	public void WinningAFieldsLastLevelUnlocksTheNextField (int n, int field, string achievement, int next)
+	{
+		Prepare (n, n == 60 ? ", \"GameData.level2unlocked\": true, \"GameData.level3unlocked\": true" : "");
+		OpenLevel (n);
+		EndWith (Lvl (n).starScore1);
+		Assert.Equal (next, GameDataScript.levelsdata.highestUnlocked);
+		Assert.Equal (field, GameDataScript.gameData.newLevelUnlocked);
+		Assert.Equal (field >= 1 || n == 60, GameDataScript.gameData.level2unlocked);
+		Assert.Equal (field == 2 || n == 60, GameDataScript.gameData.level3unlocked);
+		Assert.Equal (achievement != null, Log.Any (l => l.Contains ("achievement") && l.Contains (achievement ?? "-")));
+	}
+
+	string SaveAt (int lives, double minutesAgo) =>
+		", \"GameData.lifesLeft\": " + lives + ", \"GameData.loseLifeTimeStamp\": \"" + DateTime.Now.AddMinutes (-minutesAgo).ToBinary () + "\"";
+
+	// one life back per 20 minutes of saved time, up to 5; the countdown runs to the next one
+	[Theory]
+	[InlineData (4, 21, 5, "FULL")]
+	[InlineData (4, 5, 4, "15:00")]
+	[InlineData (1, 45, 3, "15:00")]
+	[InlineData (1, 200, 5, "FULL")]
+	public void LivesComeBackEveryTwentyMinutes (int lives, double minutesAgo, int now, string countdown)
+	{
+		Prepare (1, SaveAt (lives, minutesAgo));
+		OpenMap ();
+		Assert.Contains ("heartsAmountText: " + now, Screen);
+		Assert.Matches ("heartsCountdownText: " + (countdown == "FULL" ? "FULL" : "(15:00|14:59)"), Screen);
+		Assert.Equal (now, GameDataScript.gameData.lifesLeft);
+	}
+
+	[Fact]
+	public void AHeartBoughtInTheShopCountsAtOnce ()
+	{
+		Prepare (1, SaveAt (3, 1) + ", \"GameData.coins\": 150");
+		OpenMap ();
+		Click ("HeartsPlus");
+		Click ("HeartBuyBtn");
+		Assert.Contains ("heartsAmountText: 4", Screen);
+		Assert.Equal (50, GameDataScript.Coins);
+		Host.Wait (1);
+		Assert.Contains ("heartsAmountText: 4", Screen);
 		Assert.Empty (Host.Errors);
 	}
 }
