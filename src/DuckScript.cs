@@ -20,11 +20,13 @@ public class DuckScript : MonoBehaviour {
 	public float maxFallSpeed = 4f;
 	public float centerZone = 0.35f; // a hit closer than this to the middle is zone 2
 	public float coinChance = 0.3f;
+	public float borderReach = 1.5f; // its radius plus half a side border's width
 	public GameObject coinPrefab;
 	public GameObject scoreTextPrefab;
 
 	Rigidbody2D body;
 	bool onFloor;
+	float sideBorderX;               // the side border it touched last
 
 	void Awake ()
 	{
@@ -40,6 +42,9 @@ public class DuckScript : MonoBehaviour {
 		// ducks glide: the fall speed is capped
 		if (body.velocity.y < -maxFallSpeed)
 			body.velocity = new Vector2(body.velocity.x, -maxFallSpeed);
+		// a hit while it still touches a side border must not carry it through that border
+		if (sideBorderX != 0 && body.velocity.x * sideBorderX > 0 && Mathf.Abs(sideBorderX - transform.position.x) < borderReach)
+			body.velocity = new Vector2(-body.velocity.x, body.velocity.y);
 	}
 
 	public void OnCollisionEnter2D (Collision2D collision)
@@ -106,7 +111,10 @@ public class DuckScript : MonoBehaviour {
 		// borders sit on the axes: the side ones at +-x, the top one at +y
 		Vector2 v = body.velocity;
 		if (Mathf.Abs(border.x) > Mathf.Abs(border.y))
+		{
+			sideBorderX = border.x;
 			v.x = border.x > 0 ? -Mathf.Abs(v.x) : Mathf.Abs(v.x);
+		}
 		else
 			v.y = -Mathf.Abs(v.y);
 		body.velocity = v;

@@ -23,11 +23,13 @@ public class DuckScriptFreeMode : MonoBehaviour {
 	public float centerZone = 0.35f;
 	public float coinChance = 0.3f;
 	public float flyOffY = 10f;      // just above the top of the screen
+	public float borderReach = 1.5f; // its radius plus half a side border's width
 	public GameObject coinPrefab;
 	public GameObject scoreTextPrefab;
 
 	Rigidbody2D body;
 	bool done;
+	float sideBorderX;               // the side border it touched last
 
 	void Awake ()
 	{
@@ -44,6 +46,9 @@ public class DuckScriptFreeMode : MonoBehaviour {
 			return;
 		if (body.velocity.y < -maxFallSpeed)
 			body.velocity = new Vector2(body.velocity.x, -maxFallSpeed);
+		// a hit while it still touches a side border must not carry it through that border
+		if (sideBorderX != 0 && body.velocity.x * sideBorderX > 0 && Mathf.Abs(sideBorderX - transform.position.x) < borderReach)
+			body.velocity = new Vector2(-body.velocity.x, body.velocity.y);
 		if (transform.position.y > flyOffY)
 		{
 			done = true;
@@ -84,7 +89,10 @@ public class DuckScriptFreeMode : MonoBehaviour {
 			// side borders only; the top one lets it fly off
 			Vector3 border = other.transform.position;
 			if (Mathf.Abs(border.x) > Mathf.Abs(border.y))
+			{
+				sideBorderX = border.x;
 				body.velocity = new Vector2(border.x > 0 ? -Mathf.Abs(body.velocity.x) : Mathf.Abs(body.velocity.x), body.velocity.y);
+			}
 			break;
 		case "Floor":
 			done = true;

@@ -56,6 +56,12 @@ public class GameDataScript : MonoBehaviour {
 		storyLevelSetting = "meadows";
 	}
 
+	// the scene is gone: on the next start the scripts enabled before Awake find no data yet
+	void OnDisable ()
+	{
+		gameData = null;
+	}
+
 	public static void ChangeState (GameState state)
 	{
 		gameState = state;

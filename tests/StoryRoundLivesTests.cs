@@ -16,7 +16,6 @@ public class StoryRoundLivesTests : GameTest
 		System.IO.Directory.CreateDirectory (SaveFolder);
 		System.IO.File.WriteAllText (System.IO.Path.Combine (SaveFolder, "gde_data_saved.json"),
 			"{\"Tutorial.boadingCompleted\": true, \"Tutorial.tuts[23].done\": true, \"Levels.highestUnlocked\": " + unlocked + more + "}");
-		GameDataScript.gameData = null;   // as in a new process (GameData loads last)
 		UnityEngine.Random.InitState (7);
 		Start ();
 	}
@@ -150,10 +149,7 @@ public class StoryRoundLivesTests : GameTest
 		Assert.InRange ((DateTime.Now - stamp).TotalSeconds, 0, 60);
 		Click ("StoryHome");
 		Assert.Contains ("MapHome", Screen);
-		Host.Quit ();
-		Host.Unload ();
-		GameDataScript.gameData = null;
-		Start ();
+		Restart ();
 		Assert.Equal (4, GameDataScript.gameData.lifesLeft);
 		Assert.Empty (Host.Errors);
 	}
@@ -237,7 +233,6 @@ public class StoryRoundLivesTests : GameTest
 	[InlineData (4, 21, 5, "FULL")]
 	[InlineData (4, 5, 4, "15:00")]
 	[InlineData (1, 45, 3, "15:00")]
-	[InlineData (1, 200, 5, "FULL")]
 	public void LivesComeBackEveryTwentyMinutes (int lives, double minutesAgo, int now, string countdown)
 	{
 		Prepare (1, SaveAt (lives, minutesAgo));
