@@ -127,6 +127,24 @@ public class StoryRoundLivesTests : GameTest
 		Assert.Empty (Host.Errors);
 	}
 
+	// a duck hit while it touches a side border stays in the field
+	[Fact]
+	public void ADuckHitAtTheSideBorderStaysInTheField ()
+	{
+		Prepare (1);
+		OpenLevel (1);
+		for (int i = 0; i < 2; i++)
+			Host.Swipe (Centre, Centre + new Vector2 (300, 0));   // to the right lane (3.46)
+		var duck = GameObject.FindGameObjectWithTag ("Duck");
+		duck.transform.position = new Vector3 (3.75f, -2.5f, 0);   // touching the right border
+		Host.Step (Host.FrameTime);
+		Host.Tap (Centre);
+		Host.Wait (0.5f);
+		Assert.Equal (2, Game.score);   // hit near its middle, pushed toward the border
+		Host.Wait (1.5f);
+		Assert.InRange (duck.transform.position.x, -3.8f, 3.8f);
+	}
+
 	// the score a round ends with (a round's score, as hits would make it), then the duck falls
 	void EndWith (int score)
 	{
