@@ -50,7 +50,7 @@ public static partial class Scene
 
 		flyDuckPrefab = Obj ("flyModeDuck", Prefabs);
 		flyDuckPrefab.tag = "Duck";
-		Add<DuckScriptFreeMode> (flyDuckPrefab);
+		Add<DuckScriptFreeMode> (flyDuckPrefab).bounceSpeed = 11f;
 		GBody (flyDuckPrefab, 1f);
 		Add<CircleCollider2D> (flyDuckPrefab).radius = 1f;
 

@@ -24,8 +24,8 @@ public class DuckScript : MonoBehaviour {
 	public GameObject coinPrefab;
 	public GameObject scoreTextPrefab;
 
-	Rigidbody2D body;
-	bool onFloor;
+	protected Rigidbody2D body;
+	protected bool done;             // on the floor (or flown off)
 	float sideBorderX;               // the side border it touched last
 
 	void Awake ()
@@ -38,7 +38,7 @@ public class DuckScript : MonoBehaviour {
 			body.velocity = new Vector2(Random.Range(-2f, 2f), bounceSpeed * 0.5f);
 	}
 
-	void Update () {
+	protected virtual void Update () {
 		// ducks glide: the fall speed is capped
 		if (body.velocity.y < -maxFallSpeed)
 			body.velocity = new Vector2(body.velocity.x, -maxFallSpeed);
@@ -59,7 +59,7 @@ public class DuckScript : MonoBehaviour {
 
 	void Touch (GameObject other)
 	{
-		if (onFloor)
+		if (done)
 			return;
 		switch (other.tag)
 		{
@@ -78,11 +78,10 @@ public class DuckScript : MonoBehaviour {
 			Border(other.transform.position);
 			break;
 		case "Floor":
-			onFloor = true;
+			done = true;
 			body.velocity = new Vector2(0, 0);
 			body.gravityScale = 0;
-			if (onHitFloor != null)
-				onHitFloor();
+			RaiseFloor();
 			break;
 		}
 	}
@@ -93,8 +92,7 @@ public class DuckScript : MonoBehaviour {
 		int hitzone = Mathf.Abs(dx) < centerZone ? 2 : 1;
 		Destroy(ball);
 		body.velocity = new Vector2(dx * sideKick, bounceSpeed);
-		if (onDuckHit != null)
-			onDuckHit(hitzone);
+		RaiseHit(hitzone);
 		if (coinPrefab != null && Random.Range(0f, 1f) < coinChance)
 			Instantiate(coinPrefab, transform.position, Quaternion.identity);
 		if (scoreTextPrefab != null)
@@ -106,7 +104,19 @@ public class DuckScript : MonoBehaviour {
 		}
 	}
 
-	void Border (Vector3 border)
+	protected virtual void RaiseHit (int hitzone)
+	{
+		if (onDuckHit != null)
+			onDuckHit(hitzone);
+	}
+
+	protected virtual void RaiseFloor ()
+	{
+		if (onHitFloor != null)
+			onHitFloor();
+	}
+
+	protected virtual void Border (Vector3 border)
 	{
 		// borders sit on the axes: the side ones at +-x, the top one at +y
 		Vector2 v = body.velocity;

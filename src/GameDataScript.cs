@@ -47,12 +47,6 @@ public class GameDataScript : MonoBehaviour {
 		pantsdata = new GDEClothesData (GDEItemKeys.Clothes_Pants);
 	}
 
-	// the scene is gone: on the next start the scripts enabled before Awake find no data yet
-	void OnDisable ()
-	{
-		gameData = null;
-	}
-
 	public static void ChangeState (GameState state)
 	{
 		gameState = state;
