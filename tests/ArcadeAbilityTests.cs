@@ -8,16 +8,6 @@ using Xunit;
 // Jobs 2 (arcade round) and 5 (abilities in a round).
 public class ArcadeAbilityTests : GameTest
 {
-	// a save past the onboarding (and the story-mode hint), prepared through the game's data, then a relaunch
-	void Ready (Action prepare = null)
-	{
-		Start ();
-		GameDataScript.tutorialData.boadingCompleted = true;
-		GameDataScript.tutorialData.tuts[23].done = true;
-		prepare?.Invoke ();
-		GDEDataManager.Save ();
-		Restart ();
-	}
 
 	static GameObject Find (string tag) => GameObject.FindGameObjectWithTag (tag);
 	static int Ducks => GameObject.FindGameObjectsWithTag ("Duck").Length;
@@ -48,7 +38,7 @@ public class ArcadeAbilityTests : GameTest
 	[Fact]
 	public void ArcadeRoundPlaysFromThePlayScreenToTheResults ()
 	{
-		Ready ();
+		StartOnboarded ();
 		Click ("Leaderboards");   // signs in
 		Click ("PlayButton");
 		Assert.Contains ("scoreTextMesh: 0", Screen);
@@ -75,7 +65,7 @@ public class ArcadeAbilityTests : GameTest
 	[Fact]
 	public void AHitScoresTwoInTheMiddleAndOneAtTheEdgeAndItsCoinCounts ()
 	{
-		Ready ();
+		StartOnboarded ();
 		Click ("PlayButton");
 		var duck = Find ("Duck");
 		duck.GetComponent<DuckScript> ().coinChance = 1f;   // every hit drops a coin
@@ -97,7 +87,7 @@ public class ArcadeAbilityTests : GameTest
 	[Fact]
 	public void AmmoStaysInItsRangeWarnsAndShowsTheOutOfAmmoTutorialOnce ()
 	{
-		Ready ();
+		StartOnboarded ();
 		Click ("PlayButton");
 		GameplayMasterScript.Ammo = 95;
 		FetchCrate ();
@@ -135,7 +125,7 @@ public class ArcadeAbilityTests : GameTest
 	[InlineData (2, 3, "inferno")]
 	public void EachFieldHasItsScheduleHighScoreAndBoard (int field, int ducksAfter2s, string board)
 	{
-		Ready (() => {
+		StartOnboarded (() => {
 			GameDataScript.gameData.level2unlocked = true;
 			GameDataScript.gameData.level3unlocked = true;
 			GameDataScript.gameData.currentLevel = field;
@@ -168,7 +158,7 @@ public class ArcadeAbilityTests : GameTest
 	// pet level 10: Catch (reload 12.5 s) and Collect (55 s) unlocked by the pet screen
 	void ReadyWithPet (bool chargeTutDone)
 	{
-		Ready (() => {
+		StartOnboarded (() => {
 			new GDEPetData (GDEItemKeys.Pet_Pet).level = 10;
 			GameDataScript.tutorialData.tuts[22].done = chargeTutDone;
 		});
@@ -236,7 +226,7 @@ public class ArcadeAbilityTests : GameTest
 	[Fact]
 	public void StoryAbilitiesCostCansAndTooFewOpenTheFoodShop ()
 	{
-		Ready (() => {
+		StartOnboarded (() => {
 			GameDataScript.gameData.currentLevel = -1;
 			GameDataScript.gameData.foodCans = 1;
 			GameDataScript.levelsdata.highestUnlocked = 11;

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using GameDataEditor;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +25,17 @@ public abstract class GameTest : IDisposable
 	{
 		Scene.Load (SaveFolder);
 		Host.Wait (0.5f);
+	}
+
+	// a save past the onboarding and its story-mode tip, with what prepare sets, then a relaunch
+	protected void StartOnboarded (Action prepare = null)
+	{
+		Start ();
+		GameDataScript.tutorialData.boadingCompleted = true;
+		GameDataScript.tutorialData.tuts[23].done = true;
+		prepare?.Invoke ();
+		GDEDataManager.Save ();
+		Restart ();
 	}
 
 	// leaves the game and loads it again from the same save

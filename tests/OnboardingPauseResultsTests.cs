@@ -39,15 +39,12 @@ public class OnboardingPauseResultsTests : GameTest
 	// a save past the onboarding and the story tutorial
 	void StartOnboarded (int coins = 10, int petLevel = 0)
 	{
-		Start ();
-		GameDataScript.tutorialData.boadingCompleted = true;
-		GameDataScript.tutorialData.tuts[23].done = true;
-		GameDataScript.gameData.coins = coins;
-		new GDEPetData (GDEItemKeys.Pet_Pet).level = petLevel;   // upgrade 40 at level 1
-		GameDataScript.gameData.isNewDay = false;
-		GameDataScript.gameData.dateLastSeen = DateTime.Today.ToString ();
-		GDEDataManager.Save ();
-		Restart ();
+		StartOnboarded (() => {
+			GameDataScript.gameData.coins = coins;
+			new GDEPetData (GDEItemKeys.Pet_Pet).level = petLevel;   // upgrade 40 at level 1
+			GameDataScript.gameData.isNewDay = false;
+			GameDataScript.gameData.dateLastSeen = DateTime.Today.ToString ();
+		});
 	}
 
 	// a coin falls onto the player

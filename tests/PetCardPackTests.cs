@@ -10,17 +10,13 @@ public class PetCardPackTests : GameTest
 	// the menu past the onboarding, with these coins and pet level, on a new day or not
 	void Menu (int coins, int petLevel = 0, bool newDay = false)
 	{
-		Start ();
-		var tut = GameDataScript.tutorialData;
-		tut.boadingCompleted = true;
-		tut.activeTutorial = 20;
-		tut.tuts[23].done = true;
-		GameDataScript.gameData.coins = coins;
-		GameDataScript.gameData.isNewDay = newDay;
-		GameDataScript.gameData.dateLastSeen = newDay ? "" : DateTime.Today.ToString ();
-		Pet.level = petLevel;
-		GDEDataManager.Save ();
-		Restart ();
+		StartOnboarded (() => {
+			GameDataScript.tutorialData.activeTutorial = 20;
+			GameDataScript.gameData.coins = coins;
+			GameDataScript.gameData.isNewDay = newDay;
+			GameDataScript.gameData.dateLastSeen = newDay ? "" : DateTime.Today.ToString ();
+			Pet.level = petLevel;
+		});
 	}
 
 	static GDEPetData Pet => new GDEPetData (GDEItemKeys.Pet_Pet);

@@ -11,13 +11,10 @@ public class PlayScreenMapStoryTests : GameTest
 	// a save past the onboarding and its story tip, on the play screen's story field
 	void Menu (Action prepare = null)
 	{
-		Start ();
-		GameDataScript.tutorialData.boadingCompleted = true;
-		GameDataScript.tutorialData.tuts[23].done = true;
-		GameDataScript.gameData.currentLevel = -1;
-		prepare?.Invoke ();
-		GDEDataManager.Save ();
-		Restart ();
+		StartOnboarded (() => {
+			GameDataScript.gameData.currentLevel = -1;
+			prepare?.Invoke ();
+		});
 	}
 
 	void Map (Action prepare = null)
