@@ -247,7 +247,7 @@ public static partial class Scene
 	// the rewarded video of the results screen
 	static void GameRewardVideo ()
 	{
-		GFind<AdStageScript> (GameData).ShowRewardedVideo ();
+		adStage.ShowRewardedVideo ();
 	}
 
 	static LevelMapScript mapScript;
@@ -289,7 +289,7 @@ public static partial class Scene
 		Set (p, "cansCountText", Text ("cansCountText", over));
 		Btn ("PlayLevel", over, () => {
 			preLevelScript.PlayPressed ();
-			GFind<MenuStageScript> (MenuStage).startGame ();
+			menuStageScript.startGame ();
 		});
 		Btn ("CloseOverlay", over, () => preLevelScript.OnClosePressed ());
 
@@ -383,19 +383,10 @@ public static partial class Scene
 	{
 		gameMaster.menuStage = MenuStage;
 		gameMaster.mapStage = MapStage;
-		gameMaster.tutScript = GFind<TutorialStageScript> (Tutorial);
+		gameMaster.tutScript = tutStage;
 		arcadeEnd.menustage = MenuStage;
 		Set (mapScript, "menuStage", MenuStage);
-		Set (mapScript, "audioScript", GFind<AudioSfxScript> (GameData));
-	}
-
-	// the first script of that type on root or below, active or not
-	static T GFind<T> (GameObject root) where T : Component
-	{
-		var found = root.GetComponent<T> ();
-		for (int i = 0; found == null && i < root.transform.childCount; i++)
-			found = GFind<T> (root.transform.GetChild (i).gameObject);
-		return found;
+		Set (mapScript, "audioScript", audioSfx);
 	}
 
 	// the object at that path under parent, made with its parents where missing

@@ -312,25 +312,25 @@ public static partial class Scene
 		t.gameStage = GameStage;
 		t.menuStage = MenuStage;
 		t.playerScript = Named ("Player").GetComponent<Player> ();
-		t.gameplayScript = GameStage.GetComponent<GameplayMasterScript> ();
-		t.abilityManager = Named ("abilityManager").GetComponent<AbilityManagerScript> ();
+		t.gameplayScript = gameMaster;
+		t.abilityManager = abilityMgr;
 		t.lotteryScript = lotteryUi;
 		t.menuScript = menuUi;
 		t.abilityScript = abilityUi;
 		// the hand lands on the button each step points at
-		Over (t.tut10Button, Named ("homeBtnGo"));
+		Over (t.tut10Button, arcadeEnd.homeBtnGo);
 		Over (t.tut11Button, lotteryUi.buyPackButton.gameObject);
 		Over (t.tut13Button, menuUi.lPet.gameObject);
 		Over (t.tut15Button, abilityUi.upgadeButton.gameObject);
 		Over (t.tut19Button, menuUi.lPlay.gameObject);
 		Over (t.tut20Button, levelSelectUi.playButtonGo);
-		Over (t.tut22Button, Named ("Catch"));
+		Over (t.tut22Button, abilityMgr.AbilityScripts[0].gameObject);
 
 		lotteryUi.tutScript = t;
 		menuStageScript.gamestage = GameStage;
 		menuStageScript.mapStage = MapStage;
-		Set (menuPet, "snowballPrefab", Named ("snowball"));
-		Set (menuPet, "fartPrefab", Named ("fart"));
+		Set (menuPet, "snowballPrefab", snowballPrefab);
+		Set (menuPet, "fartPrefab", fartPrefab);
 	}
 
 	static void Over (GameObject button, GameObject target)
