@@ -137,8 +137,7 @@ public class PetScript : MonoBehaviour {
 	void RunTo (float x)
 	{
 		Vector3 pos = transform.position;
-		float step = runSpeed * Time.deltaTime;
-		pos.x = Mathf.Abs(x - pos.x) <= step ? x : pos.x + (x > pos.x ? step : -step);
+		pos.x = Mathf.MoveTowards(pos.x, x, runSpeed * Time.deltaTime);
 		transform.position = pos;
 	}
 

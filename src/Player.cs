@@ -37,15 +37,10 @@ public class Player : MonoBehaviour {
 		swipeDetection.onNoSwipe -= Throw;
 	}
 
-	void Start () {
-	}
-
 	void Update () {
 		// run toward the lane's x
 		Vector3 pos = transform.position;
-		float target = laneX[tilePosition - 1];
-		float step = moveSpeed * Time.deltaTime;
-		pos.x = Mathf.Abs(target - pos.x) <= step ? target : pos.x + (target > pos.x ? step : -step);
+		pos.x = Mathf.MoveTowards(pos.x, laneX[tilePosition - 1], moveSpeed * Time.deltaTime);
 		transform.position = pos;
 	}
 
