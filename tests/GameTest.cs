@@ -38,6 +38,15 @@ public abstract class GameTest : IDisposable
 		Restart ();
 	}
 
+	// a save file past the onboarding and its story-mode tip, plus ", \"item.field\": value" pairs, then the scene
+	protected void StartWithSave (string values = "")
+	{
+		Directory.CreateDirectory (SaveFolder);
+		File.WriteAllText (Path.Combine (SaveFolder, "gde_data_saved.json"),
+			"{\"Tutorial.boadingCompleted\": true, \"Tutorial.tuts[23].done\": true" + values + "}");
+		Start ();
+	}
+
 	// leaves the game and loads it again from the same save
 	protected void Restart ()
 	{

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,10 +9,7 @@ public class ShopOptionsMenuTests : GameTest
 	// a save past the onboarding, plus 'item.field':value pairs, then the scene
 	void StartWith (string values = "")
 	{
-		Directory.CreateDirectory (SaveFolder);
-		File.WriteAllText (Path.Combine (SaveFolder, "gde_data_saved.json"),
-			("{'Tutorial.boadingCompleted':true,'Tutorial.tuts[23].done':true" + values + "}").Replace ('\'', '"'));
-		Start ();
+		StartWithSave (values.Replace ('\'', '"'));
 	}
 
 	static GameDataEditor.GDEGameData Data => GameDataScript.gameData;

@@ -13,11 +13,8 @@ public class StoryRoundLivesTests : GameTest
 	// a save past the onboarding with levels up to `unlocked` open, written before the launch
 	void Prepare (int unlocked, string more = "")
 	{
-		System.IO.Directory.CreateDirectory (SaveFolder);
-		System.IO.File.WriteAllText (System.IO.Path.Combine (SaveFolder, "gde_data_saved.json"),
-			"{\"Tutorial.boadingCompleted\": true, \"Tutorial.tuts[23].done\": true, \"Levels.highestUnlocked\": " + unlocked + more + "}");
 		UnityEngine.Random.InitState (7);
-		Start ();
+		StartWithSave (", \"Levels.highestUnlocked\": " + unlocked + more);
 	}
 
 	// menu -> play screen (story page) -> map -> stone -> pre-level overlay -> play
