@@ -20,18 +20,12 @@ public class ArcadeAbilityTests : GameTest
 		Host.Wait (wait);
 	}
 
-	void Swipe (bool left)
-	{
-		Host.Swipe (new Vector2 (540, 960), new Vector2 (left ? 240 : 840, 960));
-		Host.Wait (0.5f);
-	}
-
 	// the player runs to the crate's lane
 	void FetchCrate ()
 	{
 		float x = Find ("Ammo").transform.position.x;
 		while (Math.Abs (PlayerX - x) > 0.1f) {
-			Swipe (x < PlayerX);
+			Swipe (x < PlayerX ? -300 : 300);
 		}
 	}
 

@@ -61,6 +61,16 @@ public abstract class GameTest : IDisposable
 		Host.Wait (0.5f);
 	}
 
+	// a swipe from the screen's centre dx pixels sideways, and the moment after it
+	protected void Swipe (float dx)
+	{
+		Host.Swipe (new Vector2 (540, 960), new Vector2 (540 + dx, 960));
+		Host.Wait (0.5f);
+	}
+
+	// whether the "new" marker (child 0) of that button shows
+	protected static bool Marked (string button) => Scene.Named (button).transform.GetChild (0).gameObject.activeSelf;
+
 	protected string Screen => Host.Screen ();
 
 	public void Dispose ()

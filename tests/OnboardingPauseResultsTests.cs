@@ -18,12 +18,6 @@ public class OnboardingPauseResultsTests : GameTest
 			Click (name);
 	}
 
-	void Swipe (float dx)
-	{
-		Host.Swipe (new Vector2 (540, 960), new Vector2 (540 + dx, 960));
-		Host.Wait (0.5f);
-	}
-
 	void Throw (int times)
 	{
 		for (int i = 0; i < times; i++)

@@ -21,8 +21,6 @@ public class PetCardPackTests : GameTest
 
 	static GDEPetData Pet => new GDEPetData (GDEItemKeys.Pet_Pet);
 
-	static bool Marker (string button) => Scene.Named (button).transform.GetChild (0).gameObject.activeSelf;
-
 	// unlocked items of hats, heads, bodies, pants, then pet skins
 	static int[] Unlocked () => new[] { GameDataScript.hatsdata, GameDataScript.headsdata, GameDataScript.bodysdata, GameDataScript.pantsdata }
 		.Select (c => c.ClothList.Count (i => i.isUnlocked)).Append (Pet.unlockedSkins.Count (u => u)).ToArray ();
@@ -121,7 +119,7 @@ public class PetCardPackTests : GameTest
 		Assert.DoesNotContain ("rarityText", Screen);   // not before the clip event
 		Host.Wait (1f);
 		Assert.Contains ("rarityText: " + LEManager.GetLocString (LEKeys.common), Screen);
-		Assert.True (Marker ("hatsButton"));
+		Assert.True (Marked ("hatsButton"));
 		Restart ();
 		Assert.Equal (new[] { 3, 2, 2, 2, 1 }, Unlocked ());
 		Assert.Empty (Host.Errors);
@@ -146,16 +144,16 @@ public class PetCardPackTests : GameTest
 		expected[kind]++;
 		Assert.Equal (expected, Unlocked ());
 		for (int i = 0; i < 4; i++)
-			Assert.Equal (i == kind, Marker (tabs[i]));
-		Assert.Equal (kind < 4, Marker ("lChar"));
-		Assert.Equal (kind == 4, Marker ("lPet"));
+			Assert.Equal (i == kind, Marked (tabs[i]));
+		Assert.Equal (kind < 4, Marked ("lChar"));
+		Assert.Equal (kind == 4, Marked ("lPet"));
 		Assert.Contains ("rarityText: " + LEManager.GetLocString (kind < 4 ? LEKeys.common : LEKeys.rare), Screen);
 		if (kind == 4) {   // the new skin (8): owned, marked new until seen
 			Click ("lPet");
 			Click ("PetPrevious");
 			Assert.DoesNotContain ("petBuyButton", Screen);
 			Assert.True (Scene.Named ("newPetIndicator").activeSelf);
-			Assert.False (Marker ("lPet"));
+			Assert.False (Marked ("lPet"));
 		}
 		Assert.Empty (Host.Errors);
 	}

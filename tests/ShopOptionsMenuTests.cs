@@ -14,7 +14,6 @@ public class ShopOptionsMenuTests : GameTest
 
 	static GameDataEditor.GDEGameData Data => GameDataScript.gameData;
 
-	static bool Marked (string button) => Scene.Named (button).transform.GetChild (0).gameObject.activeSelf;
 
 	[Fact]
 	public void ShopFromTheHudSellsCansAndEscapeClosesIt ()
