@@ -25,7 +25,7 @@ public class DuckScript : MonoBehaviour {
 	public GameObject scoreTextPrefab;
 
 	protected Rigidbody2D body;
-	protected bool done;             // on the floor (or flown off)
+	protected bool done;             // on the floor
 	float sideBorderX;               // the side border it touched last
 
 	void Awake ()

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The duck of fly levels: a DuckScript with its own events (GameplayMasterScript subscribes both
 /// classes, so shared events would score twice), which the top border does not hold: a duck bounced
-/// above flyOffY has flown off (only a hit, a catch or a fart carries it up).
+/// above flyOffY has flown off (only a hit, a catch or a fart carries it up) and falls again from
+/// where fly ducks spawn, so that the round goes on until a duck lands.
 /// </summary>
 public class DuckScriptFreeMode : DuckScript {
 
@@ -14,6 +15,7 @@ public class DuckScriptFreeMode : DuckScript {
 	public static event duckFlyOff onDuckFlyOff;
 
 	public float flyOffY = 10f;      // just above the top of the screen
+	public float respawnY = 7f;      // where GameplayMasterScript spawns fly ducks
 
 	protected override void Update () {
 		if (done)
@@ -21,10 +23,10 @@ public class DuckScriptFreeMode : DuckScript {
 		base.Update();
 		if (transform.position.y > flyOffY)
 		{
-			done = true;
 			if (onDuckFlyOff != null)
 				onDuckFlyOff();
-			Destroy(gameObject);
+			transform.position = new Vector3(0, respawnY, 0);
+			body.velocity = new Vector2(0, 0);
 		}
 	}
 

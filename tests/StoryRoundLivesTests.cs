@@ -124,6 +124,24 @@ public class StoryRoundLivesTests : GameTest
 		Assert.Empty (Host.Errors);
 	}
 
+	// once every fly duck has flown off, one falls again and its landing ends the won round
+	[Fact]
+	public void AFlyRoundGoesOnAfterEveryDuckFlewOff ()
+	{
+		Prepare (7);
+		OpenLevel (6);
+		float end = Time.time + Lvl (6).duckSpawns.Max () + 1;
+		while (Time.time < end) {
+			foreach (var duck in GameObject.FindGameObjectsWithTag ("Duck"))
+				duck.transform.position = new Vector3 (0, 11, 0);   // bounced off the top
+			Host.Step (Host.FrameTime);
+		}
+		Assert.False (Shown ("ducksCountTextFly"));
+		Host.Wait (30);
+		Assert.Contains ("congratsText: " + LEManager.Get (LEKeys.congratulation), Screen);
+		Assert.True (Lvl (6).completed);
+	}
+
 	// a duck hit while it touches a side border stays in the field
 	[Fact]
 	public void ADuckHitAtTheSideBorderStaysInTheField ()
