@@ -19,6 +19,7 @@ public static partial class Scene
 	static PetScript menuPet;
 	static ShopStageScript shopStage;
 	static ShopScript shopScript;
+	static TextMeshProUGUI hudCoinsText;
 
 	// 1. the first object: saved data, audio, ads, store, lives
 	static void BuildGameData ()
@@ -55,7 +56,7 @@ public static partial class Scene
 		Btn ("Options", navbar, () => optionsUi.OpenOverlay ());
 
 		var coins = Obj ("coinsDisplayGO", Hud);
-		Text ("coinsAmountText", coins);   // child 0
+		hudCoinsText = Text ("coinsAmountText", coins);   // child 0
 		Btn ("CoinsPlus", coins, () => shopStage.EnableShop ("coinsNoError"));
 		Set (hud, "coinsDisplayGO", coins);
 
@@ -118,7 +119,7 @@ public static partial class Scene
 		// the intro clip's event (no script sets an "intro" trigger, and none reads menuAnimFinished)
 		Add<Animator> (ui).AddClipEvent ("intro", 1f, "StartAnimsDone");
 
-		m.coinsText = Text ("coinsText", ui);
+		m.coinsText = hudCoinsText;   // the menu's coin count is the HUD's
 		var nav = Obj ("navButtons", ui);
 		m.lLottery = NavButton ("lLottery", nav, -3.3f, () => menuUi.lLotteryPressed ());
 		m.lPet = NavButton ("lPet", nav, -1.1f, () => menuUi.lPetPressed ());
@@ -205,7 +206,7 @@ public static partial class Scene
 		s.playButtonGo = Btn ("PlayButton", playScreen, () => menuStageScript.startGame ());
 		s.LevelText = Text ("LevelText", playScreen);
 		s.LevelUnlockText = Text ("LevelUnlockText", playScreen, false);
-		s.HighScoreText = Text ("HighScoreText", playScreen);
+		s.HighScoreText = Text ("HighScoreText", s.levelImage);   // story mode hides it with the field
 		Set (s, "storyImageGo", Obj ("storyImageGo", playScreen, false));
 		Set (s, "modeText", Text ("modeText", playScreen));
 		s.androidGSButtonsGo = ServiceButtons ("androidGSButtonsGo", playScreen);

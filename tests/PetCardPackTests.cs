@@ -32,7 +32,7 @@ public class PetCardPackTests : GameTest
 		Click ("lPet");
 		Assert.Contains ("upgradePriceText: 5\n", Screen);
 		Click ("upgadeButton");
-		Assert.Contains ("coinsText: 95\n", Screen);
+		Assert.Contains ("coinsAmountText: 95\n", Screen);
 		Assert.Contains ("upgradePriceText: 40\n", Screen);
 		Assert.Contains ("petLevelText: " + LEManager.Get (LEKeys.petLevel) + "01", Screen);
 		Click ("PetNext");
@@ -115,7 +115,7 @@ public class PetCardPackTests : GameTest
 		Assert.Contains ("packPriceText: 200", Screen);
 		UnityEngine.Random.InitState (66);   // roll 20: a hat
 		Click ("buyPackButton");
-		Assert.Contains ("coinsText: 0\n", Screen);
+		Assert.Contains ("coinsAmountText: 0\n", Screen);
 		Assert.DoesNotContain ("rarityText", Screen);   // not before the clip event
 		Host.Wait (1f);
 		Assert.Contains ("rarityText: " + LEManager.GetLocString (LEKeys.common), Screen);

@@ -59,6 +59,7 @@ public class PlayScreenMapStoryTests : GameTest
 		}
 		Click ("NextLevel");
 		Assert.Contains ("modeText: Story mode", Screen);
+		Assert.DoesNotContain ("HighScoreText", Screen);
 		Click ("PreviousLevel");
 		Assert.Contains ("LevelText: INFERNO", Screen);
 

@@ -29,6 +29,9 @@ public class ShopOptionsMenuTests : GameTest
 		Host.Wait (0.5f);
 		Assert.DoesNotContain ("shopTypeText", Screen);
 		Assert.False (Host.QuitRequested);
+		Click ("lPet");
+		Click ("lChar");
+		Assert.DoesNotContain ("coinsText: 500", Screen);   // the menu shows the HUD's count alone
 		Restart ();
 		Assert.Equal ((400, 10), (Data.coins, Data.foodCans));
 		Assert.Empty (Host.Errors);
