@@ -200,6 +200,7 @@ public static partial class Scene
 		g.pauseOverlay = Obj ("pauseOverlay", GameStage, false);
 		Btn ("Resume", g.pauseOverlay, () => gameMaster.ClosePause ());
 		Btn ("PauseHome", g.pauseOverlay, () => gameMaster.homePressed ());
+		Btn ("PauseReplay", g.pauseOverlay, () => gameMaster.ReplayPressed ());
 
 		// the arcade results screen
 		var end = g.endscreenoverlay = Obj ("endscreenoverlay", GameStage, false);

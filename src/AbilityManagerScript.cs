@@ -53,10 +53,10 @@ public class AbilityManagerScript : MonoBehaviour
                     if (GameDataScript.gameMode != "story")
                     {
                         InitCatch();
-                    }else
+                    }else if (AbilityScripts[0].isUnlocked)
                     {
-                        // In story mode selecting costs price food cans. A balance exactly equal
-                        // to the price is enough and leaves zero.
+                        // In story mode selecting an unlocked ability costs price food cans. A
+                        // balance exactly equal to the price is enough and leaves zero.
                         if (GameDataScript.gameData.foodCans >= AbilityScripts[0].price)
                         {
                             // Cans are deducted before Save so the saved data holds the new
@@ -87,7 +87,7 @@ public class AbilityManagerScript : MonoBehaviour
                     {
                         InitCollect();
                     }
-                    else
+                    else if (AbilityScripts[1].isUnlocked)
                     {
                         if (GameDataScript.gameData.foodCans >= AbilityScripts[1].price)
                         {
@@ -113,7 +113,7 @@ public class AbilityManagerScript : MonoBehaviour
                     {
                         InitFart();
                     }
-                    else
+                    else if (AbilityScripts[2].isUnlocked)
                     {
                         
                         if (GameDataScript.gameData.foodCans >= AbilityScripts[2].price)
@@ -140,7 +140,7 @@ public class AbilityManagerScript : MonoBehaviour
                     {
                         InitShoot();
                     }
-                    else
+                    else if (AbilityScripts[3].isUnlocked)
                     {
                         if (GameDataScript.gameData.foodCans >= AbilityScripts[3].price)
                         {

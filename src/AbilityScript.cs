@@ -245,8 +245,9 @@ public class AbilityScript : MonoBehaviour
                 }
             }
             // In story mode the selection lasts only while the pet uses this behavior. Once the
-            // pet switches away, the ability must be bought again.
-            if (GameDataScript.gameMode == "story" && petScript.behavior != ability)
+            // pet switches away, the ability must be bought again; one bought while it recharges
+            // waits for the charge.
+            if (GameDataScript.gameMode == "story" && petScript.behavior != ability && !isCharging)
             {
                 isActive = false;
                 borderImage.SetActive(false);

@@ -89,18 +89,18 @@ public class EndScreenStoryScript : MonoBehaviour
         {
             GameDataScript.levelsdata.lvl[selectedLevel].score= gameplayscript.score;
         }
-        // Checks run in ascending order, so the highest threshold reached wins. A replay with a
-        // lower score can lower the stored rating.
-        if (gameplayscript.score >= GameDataScript.levelsdata.lvl[selectedLevel].starScore1)
+        // The rating follows the best score kept above, so a replay with a lower score keeps the
+        // stars already earned. Checks run in ascending order, so the highest threshold reached wins.
+        if (GameDataScript.levelsdata.lvl[selectedLevel].score >= GameDataScript.levelsdata.lvl[selectedLevel].starScore1)
         {
             GameDataScript.levelsdata.lvl[selectedLevel].starRating = 1;
         }
-        if (gameplayscript.score >= GameDataScript.levelsdata.lvl[selectedLevel].starScore2)
+        if (GameDataScript.levelsdata.lvl[selectedLevel].score >= GameDataScript.levelsdata.lvl[selectedLevel].starScore2)
         {
             GameDataScript.levelsdata.lvl[selectedLevel].starRating = 2;
 
         }
-        if (gameplayscript.score >= GameDataScript.levelsdata.lvl[selectedLevel].starScore3)
+        if (GameDataScript.levelsdata.lvl[selectedLevel].score >= GameDataScript.levelsdata.lvl[selectedLevel].starScore3)
         {
             GameDataScript.levelsdata.lvl[selectedLevel].starRating = 3;
 

@@ -192,6 +192,17 @@ public class GameplayMasterScript : MonoBehaviour {
 	/// </summary>
 	public void InitGame()
 	{
+		// A replay from the pause menu finds the round still running: its pending spawns and its
+		// ducks go, and the pause closes.
+		if(pauseOverlay.activeSelf)
+		{
+			CancelInvoke ();
+			foreach(GameObject duck in GameObject.FindGameObjectsWithTag ("Duck"))
+			{
+				Destroy(duck);
+			}
+			ClosePause();
+		}
 		GameDataScript.ChangeState(GameDataScript.GameState.game);
 		levelCheckmark.SetActive(false);
 		levelFailed = false;
@@ -653,12 +664,12 @@ public class GameplayMasterScript : MonoBehaviour {
 			{
 				int n = GameDataScript.levelsdata.lvl[selectedlevel].ducksGoal - flyModeScore;
 				// The display stops at 0 and never shows a negative count. The mission is solved
-				// exactly when the remaining count hits 0.
+				// when the remaining count reaches 0, or passes it when two count in one frame.
 				if(n >= 0)
 				{
 					ducksCountTextFly.text = n.ToString();
 				}
-				if(!levelFailed && !levelSolved && n == 0)
+				if(!levelFailed && !levelSolved && n <= 0)
 				{
 					levelSolved = true;
 					ducksCountTextFly.gameObject.SetActive(false);
@@ -677,7 +688,7 @@ public class GameplayMasterScript : MonoBehaviour {
 				{
 					sweetCountTextScore.text = x.ToString();
 				}
-				if(!levelFailed && !levelSolved && x == 0)
+				if(!levelFailed && !levelSolved && x <= 0)
 				{
 					levelSolved = true;
 					sweetCountTextScore.gameObject.SetActive(false);
@@ -696,7 +707,7 @@ public class GameplayMasterScript : MonoBehaviour {
 				{
 					coinsCountTextScore.text = m.ToString();
 				}
-				if(!levelFailed && !levelSolved && m == 0)
+				if(!levelFailed && !levelSolved && m <= 0)
 				{
 					levelSolved = true;
 					coinsCountTextScore.gameObject.SetActive(false);
@@ -717,7 +728,11 @@ public class GameplayMasterScript : MonoBehaviour {
 	void hideStar(GameObject star)
 	{
 		star.SetActive(false);
-		Time.timeScale = 1;
+		// A pause opened during the animation keeps the game stopped.
+		if(!pauseOverlay.activeSelf)
+		{
+			Time.timeScale = 1;
+		}
 	}
 
 	
@@ -1024,6 +1039,7 @@ public class GameplayMasterScript : MonoBehaviour {
 		// Waits until the frame has been rendered, so ReadPixels reads the finished screen.
 		yield return new WaitForEndOfFrame ();
 
+		Destroy (mapScreen);
 		mapScreen = new Texture2D (Screen.width, Screen.height, TextureFormat.RGB24, false);
 		mapScreen.ReadPixels (new Rect (0, 0, Screen.width, Screen.height), 0, 0);
 		mapScreen.Apply ();

@@ -32,7 +32,7 @@ public class HeartManagerScript : MonoBehaviour
 
     }
 
-    public void onDisable()
+    public void OnDisable()
     {
         GameplayMasterScript.onLoseLife -= lostLife;
         ShopScript.onRestoreHeart -= Start;
@@ -116,7 +116,12 @@ public class HeartManagerScript : MonoBehaviour
             }
 
 
-            GameDataScript.gameData.lifesLeft = getAmountOfLives();
+            // The lives that came back are counted in and the timestamp moves on by their
+            // intervals, so a later Start does not credit them again.
+            lifesLeft = getAmountOfLives();
+            lostLifeTimeStamp = lostLifeTimeStamp.AddTicks(newLifeInterval.Ticks * amountOfIntervalsPassed);
+            GameDataScript.gameData.loseLifeTimeStamp = lostLifeTimeStamp.ToBinary().ToString();
+            GameDataScript.gameData.lifesLeft = lifesLeft;
         }
 
     }

@@ -242,6 +242,8 @@ public class LevelMapScript : MonoBehaviour
     }
 
     public void OnDisable(){
+        LevelStoneScript.onLevelPressed -= OnLevelPressed;
+        PreLevelOverlayScript.onOverviewClosed -= OnOverlayClosed;
         audioScript.stopMenuMusic();
 
     }

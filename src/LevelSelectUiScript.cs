@@ -31,8 +31,7 @@ public class LevelSelectUiScript : MonoBehaviour {
     [SerializeField] private TextMeshProUGUI modeText;
 
     /// <summary>
-    /// Stays 0 until Start copies the saved level, so an OnEnable that runs before Start shows
-    /// level 0 first.
+    /// Copied from the saved level on each enable and in Start.
     /// </summary>
     private int currentLevel;
 
@@ -41,7 +40,7 @@ public class LevelSelectUiScript : MonoBehaviour {
     {
         // Game data may not be loaded yet on the first enable, and SetLevel reads it directly.
         if (GameDataScript.gameData != null) {
-            SetLevel(currentLevel);
+            SetLevel(currentLevel = GameDataScript.gameData.currentLevel);
         }
 
         // This subscription is added on every enable, so it must be removed on disable or the
@@ -49,11 +48,7 @@ public class LevelSelectUiScript : MonoBehaviour {
         MenuUiScript.onShowStoryTutorial += SetLevelForStoryTut;
     }
 
-    /// <summary>
-    /// Unity only calls the handler spelled OnDisable, so this method is not invoked automatically
-    /// when the object is disabled.
-    /// </summary>
-    public void onDisable()
+    public void OnDisable()
     {
         MenuUiScript.onShowStoryTutorial -= SetLevelForStoryTut;
     }

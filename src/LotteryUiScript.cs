@@ -172,9 +172,9 @@ public class LotteryUiScript : MonoBehaviour {
 	public void Unpack()
 	{
         
-		// Coins are charged only on a non-daily open. On a new day the pack opens for free through
-		// the branch below.
-		if (GameDataScript.Coins >= cardPackCost && !GameDataScript.gameData.isNewDay)
+		// Coins are charged unless the pack holds the free daily card or the onboarding's pet card
+		// (as PickCard tells them); those open for free through the branch below on a new day.
+		if (GameDataScript.Coins >= cardPackCost && !isDailyCard && GameDataScript.tutorialData.activeTutorial != 11)
 		{
 			audioScript.playCardUnlock();
 			buyPackButton.interactable = false;
@@ -186,8 +186,7 @@ public class LotteryUiScript : MonoBehaviour {
 			GameDataScript.Coins -= cardPackCost;
 			menuScript.coinsText.text = GameDataScript.Coins.ToString();
         }
-
-		if (GameDataScript.gameData.isNewDay)
+		else if (GameDataScript.gameData.isNewDay)
 		{
 			audioScript.playCardUnlock();
 			buyPackButton.interactable = false;
@@ -230,7 +229,7 @@ public class LotteryUiScript : MonoBehaviour {
         	if (cardType <= 20)
         	{
 	            //hats
-		            int RandomHat = UnityEngine.Random.Range(2, GameDataScript.hatsdata.ClothList.Count-1);
+		            int RandomHat = UnityEngine.Random.Range(2, GameDataScript.hatsdata.ClothList.Count);
 		            BuildCharacterCard("hat", RandomHat);
 
 	        }
@@ -252,7 +251,7 @@ public class LotteryUiScript : MonoBehaviour {
 	        if (cardType > 60 && cardType <= 80)
 	        {
 		        //pants
-		        int RandomPants = UnityEngine.Random.Range(2, GameDataScript.bodysdata.ClothList.Count);
+		        int RandomPants = UnityEngine.Random.Range(2, GameDataScript.pantsdata.ClothList.Count);
 		        BuildCharacterCard("pants", RandomPants);
 	        }
 

@@ -63,7 +63,8 @@ public class MenuUiScript : MonoBehaviour
 		AbilityUiScript.onUpgradePet += purchaseUpgrade;
 		AdStageScript.onRewardVideoCompleted += RewardVideo;
 
-		if(GameDataScript.gameData != null)
+		// Before the first Start the script references are not set yet; Start does the same.
+		if(GameDataScript.gameData != null && lotteryScript != null)
 		{
 			indicatorUpdates();
 			coinsText.text = GameDataScript.Coins.ToString();

@@ -20,9 +20,9 @@ public class StoryScript : MonoBehaviour
 	{
 		// Resetting here makes every activation replay from dialog 1.
 		currentDialog = 0;
+		MapPlayer.SetActive (false); //hide maplayer sprite
 		// If amountDialogs is 0, this call exits the story at once.
 		NextDialog ();
-		MapPlayer.SetActive (false); //hide maplayer sprite
 	}
 
 	private void OnDisable()

@@ -132,11 +132,13 @@ public class swipeDetection : MonoBehaviour
 				if (swipeDelta.y > 0)
 				{
 					SwipeDown ();
+					ResetStartDelta();
 
 				} 
 				else 
 				{
 					SwipeUp ();
+					ResetStartDelta();
 
 				}
 			}

@@ -217,20 +217,28 @@ public class ArcadeAbilityTests : GameTest
 		Assert.Empty (Host.Errors);
 	}
 
-	[Fact]
-	public void StoryAbilitiesCostCansAndTooFewOpenTheFoodShop ()
+	// story level 11 (Catch and Collect allowed) with these cans
+	void StoryLevel11 (int cans)
 	{
 		StartOnboarded (() => {
 			GameDataScript.gameData.currentLevel = -1;
-			GameDataScript.gameData.foodCans = 1;
+			GameDataScript.gameData.foodCans = cans;
 			GameDataScript.levelsdata.highestUnlocked = 11;
 			for (int i = 0; i < 7; i++)
 				GameDataScript.levelsdata.storiesWatched[i] = true;
 			GameDataScript.levelsdata.Set_storiesWatched ();
 		});
 		Click ("PlayButton");
-		Click ("Level11");   // Catch and Collect allowed
+		Click ("Level11");
 		Click ("PlayLevel");
+	}
+
+	[Fact]
+	public void StoryAbilitiesCostCansAndTooFewOpenTheFoodShop ()
+	{
+		StoryLevel11 (1);
+		Click ("Fart");      // not allowed here: costs nothing
+		Assert.Equal (1, GameDataScript.gameData.foodCans);
 		Click ("Catch");     // costs the last can
 		Assert.Equal (PetScript.PetBehaviors.Catch, Pet.behavior);
 		Click ("Catch");     // already on: no charge
@@ -246,5 +254,33 @@ public class ArcadeAbilityTests : GameTest
 		Restart ();
 		Assert.Equal (0, GameDataScript.gameData.foodCans);
 		Assert.Empty (Host.Errors);
+	}
+
+	// bought again while it recharges (1 s in a story level), it fires once charged
+	[Fact]
+	public void AStoryAbilityBoughtWhileItRechargesFiresOnceCharged ()
+	{
+		StoryLevel11 (2);
+		Click ("Catch");
+		KeepUp (7.8f);       // its active time (8 s) is over
+		Assert.Equal (PetScript.PetBehaviors.None, Pet.behavior);
+		Assert.True (Host.Click ("Catch"));
+		KeepUp (1.5f);
+		Assert.Equal (PetScript.PetBehaviors.Catch, Pet.behavior);
+		Assert.Equal (0, GameDataScript.gameData.foodCans);
+	}
+
+	// a drag up is one swipe, however many frames it is held
+	[Fact]
+	public void AnUpwardDragIsOneSwipe ()
+	{
+		int ups = 0;
+		swipeDetection.swipeUp up = () => ups++;
+		StartOnboarded ();
+		Click ("PlayButton");
+		swipeDetection.onSwipeUp += up;
+		Host.Swipe (new Vector2 (540, 960), new Vector2 (540, 1260));
+		swipeDetection.onSwipeUp -= up;
+		Assert.Equal (1, ups);
 	}
 }

@@ -94,16 +94,15 @@ public class OnboardingPauseResultsTests : GameTest
 		Assert.NotNull (GameObject.FindGameObjectWithTag ("Duck"));
 		Assert.Empty (Host.Errors);
 
-		// errors not asserted after the relaunch: the unloaded scene's LevelSelectUiScript stays
-		// subscribed to the story tutorial (its onDisable is never called, gaps.md 3)
 		Restart ();
 		Host.Wait (1f);
 		Assert.DoesNotContain (LEManager.Get (LEKeys.Tut0), Screen);
 		Assert.Contains ("petLevelText: LEVEL 01", Screen);
+		Assert.Empty (Host.Errors);   // the unloaded scene's screens left no handlers behind
 	}
 
 	[Fact]
-	public void PauseButtonStopsTimeResumeGoesOnHomeGoesToTheMenu ()
+	public void PauseButtonStopsTimeResumeGoesOnReplayStartsAfreshHomeGoesToTheMenu ()
 	{
 		StartOnboarded ();
 		Click ("lPlay");
@@ -114,6 +113,11 @@ public class OnboardingPauseResultsTests : GameTest
 		Assert.Equal (y, DuckY);
 		Click ("Resume");
 		Assert.True (DuckY < y);
+		Click ("pauseButtonGo");
+		Click ("PauseReplay");   // the paused round's ducks go, time runs
+		Assert.Single (GameObject.FindGameObjectsWithTag ("Duck"));
+		Assert.DoesNotContain ("button Resume", Screen);
+		Assert.Equal (1f, Time.timeScale);
 		Click ("pauseButtonGo");
 		Click ("PauseHome");
 		Assert.Contains ("button PlayButton pressable", Screen);

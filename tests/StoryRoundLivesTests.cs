@@ -142,6 +142,19 @@ public class StoryRoundLivesTests : GameTest
 		Assert.True (Lvl (6).completed);
 	}
 
+	// coins caught together past the goal still solve the coin mission
+	[Fact]
+	public void CoinsCaughtInOneFramePastTheGoalSolveTheMission ()
+	{
+		Prepare (7);
+		OpenLevel (4);
+		var player = Find ("Player").transform.position;
+		for (int i = 0; i <= Lvl (4).coinsGoal; i++)
+			UnityEngine.Object.Instantiate (Scene.Named ("coin"), player + new Vector3 (0, 2, 0), Quaternion.identity);
+		Host.Wait (1f);
+		Assert.True (Shown ("levelCheckmark"));
+	}
+
 	// a duck hit while it touches a side border stays in the field
 	[Fact]
 	public void ADuckHitAtTheSideBorderStaysInTheField ()
@@ -225,9 +238,9 @@ public class StoryRoundLivesTests : GameTest
 		Assert.Empty (Host.Errors);
 	}
 
-	// best score kept (ties overwrite), the rating follows the last win's score, as the code says
+	// best score kept (ties overwrite), and the stars it earned: a lower replay takes none away
 	[Fact]
-	public void ReplayKeepsTheBestScoreAndRatesTheLastWin ()
+	public void ReplayKeepsTheBestScoreAndItsStars ()
 	{
 		Prepare (3);
 		OpenLevel (1);
@@ -237,7 +250,7 @@ public class StoryRoundLivesTests : GameTest
 		Click ("StoryReplay");
 		EndWith (12);
 		Assert.Equal (40, Lvl (1).score);
-		Assert.Equal (1, Lvl (1).starRating);
+		Assert.Equal (3, Lvl (1).starRating);
 		Assert.Equal (3, GameDataScript.levelsdata.highestUnlocked);   // a replay unlocks nothing
 	}
 
@@ -278,8 +291,9 @@ public class StoryRoundLivesTests : GameTest
 	[Fact]
 	public void AHeartBoughtInTheShopCountsAtOnce ()
 	{
-		Prepare (1, SaveAt (3, 1) + ", \"GameData.coins\": 150");
+		Prepare (1, SaveAt (2, 21) + ", \"GameData.coins\": 150");   // one life came back
 		OpenMap ();
+		Assert.Contains ("heartsAmountText: 3", Screen);
 		Click ("HeartsPlus");
 		Click ("HeartBuyBtn");
 		Assert.Contains ("heartsAmountText: 4", Screen);
