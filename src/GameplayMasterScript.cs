@@ -192,11 +192,12 @@ public class GameplayMasterScript : MonoBehaviour {
 	/// </summary>
 	public void InitGame()
 	{
-		// A replay from the pause menu finds the round still running: its pending spawns and its
-		// ducks go, and the pause closes.
+		// A replay from the pause menu finds the round still running: its pending spawns (an end
+		// screen too) and its ducks go, and the pause closes.
 		if(pauseOverlay.activeSelf)
 		{
 			CancelInvoke ();
+			endtriggered = false;
 			foreach(GameObject duck in GameObject.FindGameObjectsWithTag ("Duck"))
 			{
 				Destroy(duck);

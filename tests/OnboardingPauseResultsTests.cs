@@ -102,7 +102,7 @@ public class OnboardingPauseResultsTests : GameTest
 	}
 
 	[Fact]
-	public void PauseButtonStopsTimeResumeGoesOnReplayStartsAfreshHomeGoesToTheMenu ()
+	public void PauseButtonStopsTimeResumeGoesOnHomeGoesToTheMenu ()
 	{
 		StartOnboarded ();
 		Click ("lPlay");
@@ -114,16 +114,33 @@ public class OnboardingPauseResultsTests : GameTest
 		Click ("Resume");
 		Assert.True (DuckY < y);
 		Click ("pauseButtonGo");
-		Click ("PauseReplay");   // the paused round's ducks go, time runs
-		Assert.Single (GameObject.FindGameObjectsWithTag ("Duck"));
-		Assert.DoesNotContain ("button Resume", Screen);
-		Assert.Equal (1f, Time.timeScale);
-		Click ("pauseButtonGo");
 		Click ("PauseHome");
 		Assert.Contains ("button PlayButton pressable", Screen);
 		Assert.Null (GameObject.FindGameObjectWithTag ("Duck"));
 		Assert.Equal (1f, Time.timeScale);
 		Assert.Equal (5, GameDataScript.gameData.lifesLeft);
+		Assert.Empty (Host.Errors);
+	}
+
+	// paused as the duck lands, before its results open: the replay is a fresh round that ends
+	[Fact]
+	public void ReplayFromThePauseStartsAfreshRoundThatEnds ()
+	{
+		StartOnboarded ();
+		GameplayMasterScript.onEndGame += OnEnd;
+		Click ("lPlay");
+		Click ("PlayButton");
+		while (ends == 0)
+			Host.Step (Host.FrameTime);
+		Click ("pauseButtonGo");
+		Click ("PauseReplay");
+		Assert.Single (GameObject.FindGameObjectsWithTag ("Duck"));
+		Assert.DoesNotContain ("button Resume", Screen);
+		Assert.Equal (1f, Time.timeScale);
+		Host.Wait (10f);
+		GameplayMasterScript.onEndGame -= OnEnd;
+		Assert.Equal (2, ends);
+		Assert.Contains ("button Replay pressable", Screen);
 		Assert.Empty (Host.Errors);
 	}
 
