@@ -119,8 +119,11 @@ public class HeartManagerScript : MonoBehaviour
             // The lives that came back are counted in and the timestamp moves on by their
             // intervals, so a later Start does not credit them again.
             lifesLeft = getAmountOfLives();
-            lostLifeTimeStamp = lostLifeTimeStamp.AddTicks(newLifeInterval.Ticks * amountOfIntervalsPassed);
-            GameDataScript.gameData.loseLifeTimeStamp = lostLifeTimeStamp.ToBinary().ToString();
+            if (amountOfIntervalsPassed > 0)
+            {
+                lostLifeTimeStamp = lostLifeTimeStamp.AddTicks(newLifeInterval.Ticks * amountOfIntervalsPassed);
+                GameDataScript.gameData.loseLifeTimeStamp = lostLifeTimeStamp.ToBinary().ToString();
+            }
             GameDataScript.gameData.lifesLeft = lifesLeft;
         }
 
