@@ -124,11 +124,11 @@ public class EndScreenScript : MonoBehaviour {
 
     private void SetEndTexture()
     {
-        Texture2D newText = gameplayScript.mapScreen;
+        Texture2D screenshot = gameplayScript.mapScreen;
 
-        Rect rec = new Rect(0, 0, newText.width, newText.height);
+        Rect rec = new Rect(0, 0, screenshot.width, screenshot.height);
         // The screenshot becomes the sprite, with a centred pivot and 100 pixels per unit.
-        ScreenshotGo.GetComponent<Image> ().sprite = Sprite.Create (newText, rec, new Vector2 (0.5f, 0.5f), 100);
+        ScreenshotGo.GetComponent<Image> ().sprite = Sprite.Create (screenshot, rec, new Vector2 (0.5f, 0.5f), 100);
     }
 
     public void ShareScreenShot()

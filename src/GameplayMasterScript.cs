@@ -663,14 +663,14 @@ public class GameplayMasterScript : MonoBehaviour {
 			}
 			if(GameDataScript.subGameMode == GameDataScript.SubGameModes.fly)
 			{
-				int n = GameDataScript.levelsdata.lvl[selectedlevel].ducksGoal - flyModeScore;
+				int ducksLeft = GameDataScript.levelsdata.lvl[selectedlevel].ducksGoal - flyModeScore;
 				// The display stops at 0 and never shows a negative count. The mission is solved
 				// when the remaining count reaches 0, or passes it when two count in one frame.
-				if(n >= 0)
+				if(ducksLeft >= 0)
 				{
-					ducksCountTextFly.text = n.ToString();
+					ducksCountTextFly.text = ducksLeft.ToString();
 				}
-				if(!levelFailed && !levelSolved && n <= 0)
+				if(!levelFailed && !levelSolved && ducksLeft <= 0)
 				{
 					levelSolved = true;
 					ducksCountTextFly.gameObject.SetActive(false);
@@ -684,12 +684,12 @@ public class GameplayMasterScript : MonoBehaviour {
 			}
 			if(GameDataScript.subGameMode == GameDataScript.SubGameModes.feed)
 			{
-				int x = GameDataScript.levelsdata.lvl[selectedlevel].feedGoal - feedModeSweets;
-				if(x >= 0)
+				int sweetsLeft = GameDataScript.levelsdata.lvl[selectedlevel].feedGoal - feedModeSweets;
+				if(sweetsLeft >= 0)
 				{
-					sweetCountTextScore.text = x.ToString();
+					sweetCountTextScore.text = sweetsLeft.ToString();
 				}
-				if(!levelFailed && !levelSolved && x <= 0)
+				if(!levelFailed && !levelSolved && sweetsLeft <= 0)
 				{
 					levelSolved = true;
 					sweetCountTextScore.gameObject.SetActive(false);
@@ -703,12 +703,12 @@ public class GameplayMasterScript : MonoBehaviour {
 			}
 			if(GameDataScript.subGameMode == GameDataScript.SubGameModes.coins)
 			{
-				int m = GameDataScript.levelsdata.lvl[selectedlevel].coinsGoal - coinsCollected;
-				if(m >= 0)
+				int coinsLeft = GameDataScript.levelsdata.lvl[selectedlevel].coinsGoal - coinsCollected;
+				if(coinsLeft >= 0)
 				{
-					coinsCountTextScore.text = m.ToString();
+					coinsCountTextScore.text = coinsLeft.ToString();
 				}
-				if(!levelFailed && !levelSolved && m <= 0)
+				if(!levelFailed && !levelSolved && coinsLeft <= 0)
 				{
 					levelSolved = true;
 					coinsCountTextScore.gameObject.SetActive(false);

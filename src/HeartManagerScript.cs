@@ -92,11 +92,11 @@ public class HeartManagerScript : MonoBehaviour
                 int amountOfLivesMissing = MAX_LIFES - getAmountOfLives();
 
                 //If lives are missing, work out how long till the next one toggles
-                double idek = (newLifeInterval.TotalSeconds * (amountOfLivesMissing + amountOfIntervalsPassed) - spentTime.TotalSeconds);
-                double idek2 = idek - newLifeInterval.TotalSeconds * (amountOfLivesMissing - 1);
+                double secondsToFullLives = (newLifeInterval.TotalSeconds * (amountOfLivesMissing + amountOfIntervalsPassed) - spentTime.TotalSeconds);
+                double secondsToNextLife = secondsToFullLives - newLifeInterval.TotalSeconds * (amountOfLivesMissing - 1);
 
 
-                int timeRemaining = Convert.ToInt32(idek2);
+                int timeRemaining = Convert.ToInt32(secondsToNextLife);
                 newLifeIn = new TimeSpan(0, 0, timeRemaining);
             }
             catch (OverflowException e)

@@ -92,17 +92,17 @@ public class MenuUiScript : MonoBehaviour
 	
 	public void DisableNavButtons()
 	{
-		float speedModifier = .3f;
+		float slideDuration = .3f;
 		// customizeMode guards against sliding the buttons down twice; MenuIsIn clears it once
 		// they are back.
 		if(!customizeMode)
 		{
 			customizeMode = true;
 			// Staggered by 0.05 s per button so they leave one after another.
-			lLottery.gameObject.GetComponent<RectTransform>().DOMoveY(-10f, speedModifier,false).SetEase(Ease.InBack).SetRelative(true).SetDelay(0f);
-			lPet.gameObject.GetComponent<RectTransform>().DOMoveY(-10f, speedModifier,false).SetEase(Ease.InBack).SetRelative(true).SetDelay(0.05f);
-			lChar.gameObject.GetComponent<RectTransform>().DOMoveY(-10f, speedModifier,false).SetEase(Ease.InBack).SetRelative(true).SetDelay(0.1f);
-			lPlay.gameObject.GetComponent<RectTransform>().DOMoveY(-10f, speedModifier,false).SetEase(Ease.InBack).SetRelative(true).SetDelay(0.15f);
+			lLottery.gameObject.GetComponent<RectTransform>().DOMoveY(-10f, slideDuration,false).SetEase(Ease.InBack).SetRelative(true).SetDelay(0f);
+			lPet.gameObject.GetComponent<RectTransform>().DOMoveY(-10f, slideDuration,false).SetEase(Ease.InBack).SetRelative(true).SetDelay(0.05f);
+			lChar.gameObject.GetComponent<RectTransform>().DOMoveY(-10f, slideDuration,false).SetEase(Ease.InBack).SetRelative(true).SetDelay(0.1f);
+			lPlay.gameObject.GetComponent<RectTransform>().DOMoveY(-10f, slideDuration,false).SetEase(Ease.InBack).SetRelative(true).SetDelay(0.15f);
 		}
 
 	}
@@ -160,13 +160,13 @@ public class MenuUiScript : MonoBehaviour
 	
 	public void EnableNavButtons ()
 	{
-		float speedModifier = .3f;
+		float slideDuration = .3f;
 		
-		lLottery.gameObject.GetComponent<RectTransform>().DOMoveY(10f, speedModifier,false).SetEase(Ease.OutBack).SetRelative(true).SetDelay(0f);
-		lPet.gameObject.GetComponent<RectTransform>().DOMoveY(10f, speedModifier,false).SetEase(Ease.OutBack).SetRelative(true).SetDelay(0.05f);
-		lChar.gameObject.GetComponent<RectTransform>().DOMoveY(10f, speedModifier,false).SetEase(Ease.OutBack).SetRelative(true).SetDelay(0.1f);
+		lLottery.gameObject.GetComponent<RectTransform>().DOMoveY(10f, slideDuration,false).SetEase(Ease.OutBack).SetRelative(true).SetDelay(0f);
+		lPet.gameObject.GetComponent<RectTransform>().DOMoveY(10f, slideDuration,false).SetEase(Ease.OutBack).SetRelative(true).SetDelay(0.05f);
+		lChar.gameObject.GetComponent<RectTransform>().DOMoveY(10f, slideDuration,false).SetEase(Ease.OutBack).SetRelative(true).SetDelay(0.1f);
 		// Only the last button, which finishes latest, clears customizeMode on completion.
-		lPlay.gameObject.GetComponent<RectTransform>().DOMoveY(10f, speedModifier,false).SetEase(Ease.OutBack).SetRelative(true).SetDelay(0.15f).OnComplete(MenuIsIn);
+		lPlay.gameObject.GetComponent<RectTransform>().DOMoveY(10f, slideDuration,false).SetEase(Ease.OutBack).SetRelative(true).SetDelay(0.15f).OnComplete(MenuIsIn);
 	}
 
 	public void MenuIsIn()

@@ -27,7 +27,7 @@ public class Story2 : StoryScript
         // The bubble's first child is taken as the text; a different child order would break every
         // line below.
         RectTransform textRect = TextBubble.transform.GetChild(0).gameObject.GetComponent<RectTransform>();
-        TextMeshProUGUI textType = TextBubble.transform.GetChild(0).gameObject.GetComponent<TextMeshProUGUI>();
+        TextMeshProUGUI dialogText = TextBubble.transform.GetChild(0).gameObject.GetComponent<TextMeshProUGUI>();
         switch (number)
         {
             case 1:
@@ -47,7 +47,7 @@ public class Story2 : StoryScript
                 // The bubble drops in from Y 900 a fifth of a second after the speaker, so the
                 // speaker shows first.
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "<size=+5><color=#5C8CB0FF>WOOF!</color></size>";
+                dialogText.text = "<size=+5><color=#5C8CB0FF>WOOF!</color></size>";
                 break;
             case 2:
                 charRect.gameObject.SetActive(true);
@@ -63,13 +63,13 @@ public class Story2 : StoryScript
                 textBubbleRect.localScale = new Vector3(textBubbleRect.localScale.x * -1, textBubbleRect.localScale.y, textBubbleRect.localScale.z);
                 textRect.localScale = new Vector3(textRect.localScale.x * -1, textRect.localScale.y, textRect.localScale.z);
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "<size=+5><color=#5C8CB0FF>LILLY!</color></size>\nARE YOU HERE TO HELP?";
+                dialogText.text = "<size=+5><color=#5C8CB0FF>LILLY!</color></size>\nARE YOU HERE TO HELP?";
                 break;
             case 3:
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
                 textBubbleRect.localScale = new Vector3(textBubbleRect.localScale.x * -1, textBubbleRect.localScale.y, textBubbleRect.localScale.z);
                 textRect.localScale = new Vector3(textRect.localScale.x * -1, textRect.localScale.y, textRect.localScale.z);
-                textType.text = "<size=+5><color=#5C8CB0FF>WOOF! WOOF!</color></size>";
+                dialogText.text = "<size=+5><color=#5C8CB0FF>WOOF! WOOF!</color></size>";
                 break;
             case 4:
                 character1Script.setPlayerOutfit(3);
@@ -80,7 +80,7 @@ public class Story2 : StoryScript
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
                 textBubbleRect.localScale = new Vector3(textBubbleRect.localScale.x * -1, textBubbleRect.localScale.y, textBubbleRect.localScale.z);
                 textRect.localScale = new Vector3(textRect.localScale.x * -1, textRect.localScale.y, textRect.localScale.z);
-                textType.text = "<size=+5>GREAT!</size>\n<size=+5><color=#5C8CB0FF>FEED</color></size> LILLY AND SHE WILL COLLECT <size=+5>SNOW</size> AND <size=+5>COINS</size>";
+                dialogText.text = "<size=+5>GREAT!</size>\n<size=+5><color=#5C8CB0FF>FEED</color></size> LILLY AND SHE WILL COLLECT <size=+5>SNOW</size> AND <size=+5>COINS</size>";
                 break;
             case 5:
                 charRect.gameObject.SetActive(true);
@@ -91,7 +91,7 @@ public class Story2 : StoryScript
                 character1Script.anim.SetTrigger("storypoint");
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
                 // This line does not flip the bubble, so it keeps the side set by line 4.
-                textType.text = "...OR <size=+5>BOUNCE</size> DUCKIES UP";
+                dialogText.text = "...OR <size=+5>BOUNCE</size> DUCKIES UP";
                 // Index 1 belongs to this story; the flag is written to the data and saved so the
                 // story stays marked after a restart.
                 GameDataScript.levelsdata.storiesWatched[1] = true;

@@ -24,7 +24,7 @@ public class Story3 : StoryScript
         RectTransform charRect = character1Script.gameObject.GetComponent<RectTransform>();
         RectTransform textBubbleRect = TextBubble.gameObject.GetComponent<RectTransform>();
         RectTransform textRect = TextBubble.transform.GetChild(0).gameObject.GetComponent<RectTransform>();
-        TextMeshProUGUI textType = TextBubble.transform.GetChild(0).gameObject.GetComponent<TextMeshProUGUI>();
+        TextMeshProUGUI dialogText = TextBubble.transform.GetChild(0).gameObject.GetComponent<TextMeshProUGUI>();
         switch (number)
         {
             case 1:
@@ -37,7 +37,7 @@ public class Story3 : StoryScript
                 charRect.DOAnchorPosY(-400, 0.4f).From().SetEase(Ease.OutBack);
                 character1Script.anim.SetTrigger("storylookup");
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "THE DUCKS ARE FALLING FROM A <size=+5><color=#5C8CB0FF>CLOUD!</color></size>";
+                dialogText.text = "THE DUCKS ARE FALLING FROM A <size=+5><color=#5C8CB0FF>CLOUD!</color></size>";
                 break;
             case 2:
                 charRect.gameObject.SetActive(true);
@@ -51,7 +51,7 @@ public class Story3 : StoryScript
                 textBubbleRect.localScale = new Vector3(textBubbleRect.localScale.x * -1, textBubbleRect.localScale.y, textBubbleRect.localScale.z);
                 textRect.localScale = new Vector3(textRect.localScale.x * -1, textRect.localScale.y, textRect.localScale.z);
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "IT'S MOVING FAST! WE NEED TO <size=+5><color=#5C8CB0FF>CHASE IT.</color></size>";
+                dialogText.text = "IT'S MOVING FAST! WE NEED TO <size=+5><color=#5C8CB0FF>CHASE IT.</color></size>";
                 break;
             case 3:
                 charRect.gameObject.SetActive(true);
@@ -63,7 +63,7 @@ public class Story3 : StoryScript
                 textBubbleRect.localScale = new Vector3(textBubbleRect.localScale.x * -1, textBubbleRect.localScale.y, textBubbleRect.localScale.z);
                 textRect.localScale = new Vector3(textRect.localScale.x * -1, textRect.localScale.y, textRect.localScale.z);
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "<size=+5>YES!</size> RIGHT INTO THE <size=+5><color=#5C8CB0FF>SNOWY MOUNTAINS.</color></size>";
+                dialogText.text = "<size=+5>YES!</size> RIGHT INTO THE <size=+5><color=#5C8CB0FF>SNOWY MOUNTAINS.</color></size>";
                 break;
             case 4:
                 // The skin is set before SetActive(true) so the pet shows skin 2 the moment it is
@@ -75,7 +75,7 @@ public class Story3 : StoryScript
                 textBubbleRect.localScale = new Vector3(textBubbleRect.localScale.x * -1, textBubbleRect.localScale.y, textBubbleRect.localScale.z);
                 textRect.localScale = new Vector3(textRect.localScale.x * -1, textRect.localScale.y, textRect.localScale.z);
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "OINK OINK";
+                dialogText.text = "OINK OINK";
                 break;
             case 5:
                 // The bubble and its text are flipped apart from each other here, with other steps
@@ -87,7 +87,7 @@ public class Story3 : StoryScript
                 character1Script.anim.SetTrigger("storyhappy");
                 textRect.localScale = new Vector3(textRect.localScale.x * -1, textRect.localScale.y, textRect.localScale.z);
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "MR. PORKINSON!!";
+                dialogText.text = "MR. PORKINSON!!";
                 // Index 2 belongs to this story; Set_storiesWatched stores the array before Save
                 // writes it out.
                 GameDataScript.levelsdata.storiesWatched[2] = true;

@@ -23,7 +23,7 @@ public class Story4 : StoryScript
         RectTransform charRect = character1Script.gameObject.GetComponent<RectTransform>();
         RectTransform textBubbleRect = TextBubble.gameObject.GetComponent<RectTransform>();
         RectTransform textRect = TextBubble.transform.GetChild(0).gameObject.GetComponent<RectTransform>();
-        TextMeshProUGUI textType = TextBubble.transform.GetChild(0).gameObject.GetComponent<TextMeshProUGUI>();
+        TextMeshProUGUI dialogText = TextBubble.transform.GetChild(0).gameObject.GetComponent<TextMeshProUGUI>();
         switch (number)
         {
             case 1:
@@ -39,7 +39,7 @@ public class Story4 : StoryScript
                 charRect.DOAnchorPosY(-400, 0.4f).From().SetEase(Ease.OutBack);
                 character1Script.anim.SetTrigger("storytalking");
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "<size=+5><color=#5C8CB0FF>HEY GUYS!</color></size>\nNICE TO SEE YOU!";
+                dialogText.text = "<size=+5><color=#5C8CB0FF>HEY GUYS!</color></size>\nNICE TO SEE YOU!";
                 break;
             case 2:
                 charRect.gameObject.SetActive(true);
@@ -55,7 +55,7 @@ public class Story4 : StoryScript
                 textBubbleRect.localScale = new Vector3(textBubbleRect.localScale.x * -1, textBubbleRect.localScale.y, textBubbleRect.localScale.z);
                 textRect.localScale = new Vector3(textRect.localScale.x * -1, textRect.localScale.y, textRect.localScale.z);
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "<size=+5><color=#5C8CB0FF>HEY ASHDUBH!</color></size>";
+                dialogText.text = "<size=+5><color=#5C8CB0FF>HEY ASHDUBH!</color></size>";
                 break;
             case 3:
                 charRect.gameObject.SetActive(true);
@@ -67,7 +67,7 @@ public class Story4 : StoryScript
                 textBubbleRect.localScale = new Vector3(textBubbleRect.localScale.x * -1, textBubbleRect.localScale.y, textBubbleRect.localScale.z);
                 textRect.localScale = new Vector3(textRect.localScale.x * -1, textRect.localScale.y, textRect.localScale.z);
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "WHAT ARE YOU DOING HERE?";
+                dialogText.text = "WHAT ARE YOU DOING HERE?";
                 break;
             case 4:
                 charRect.gameObject.SetActive(true);
@@ -79,7 +79,7 @@ public class Story4 : StoryScript
                 textBubbleRect.localScale = new Vector3(textBubbleRect.localScale.x * -1, textBubbleRect.localScale.y, textBubbleRect.localScale.z);
                 textRect.localScale = new Vector3(textRect.localScale.x * -1, textRect.localScale.y, textRect.localScale.z);
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "<size=+5><color=#5C8CB0FF>RALPH</color></size> MY MONKEY <size=+5>ESCAPED</size> AND I AM LOOKING FOR HIM!";
+                dialogText.text = "<size=+5><color=#5C8CB0FF>RALPH</color></size> MY MONKEY <size=+5>ESCAPED</size> AND I AM LOOKING FOR HIM!";
                 break;
             case 5:
                 charRect.gameObject.SetActive(true);
@@ -91,7 +91,7 @@ public class Story4 : StoryScript
                 textBubbleRect.localScale = new Vector3(textBubbleRect.localScale.x * -1, textBubbleRect.localScale.y, textBubbleRect.localScale.z);
                 textRect.localScale = new Vector3(textRect.localScale.x * -1, textRect.localScale.y, textRect.localScale.z);
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "YOU BETTER <size=+5>HELP</size> US SAFE ALL THOSE <size=+5><color=#5C8CB0FF>DUCKIES!</color></size>";
+                dialogText.text = "YOU BETTER <size=+5>HELP</size> US SAFE ALL THOSE <size=+5><color=#5C8CB0FF>DUCKIES!</color></size>";
                 break;
             case 6:
                 // The character is hidden so only the pet is shown for the final line.
@@ -105,7 +105,7 @@ public class Story4 : StoryScript
                 textBubbleRect.localScale = new Vector3(textBubbleRect.localScale.x * -1, textBubbleRect.localScale.y, textBubbleRect.localScale.z);
                 textRect.localScale = new Vector3(textRect.localScale.x * -1, textRect.localScale.y, textRect.localScale.z);
                 textBubbleRect.DOAnchorPosY(900, 0.4f).From().SetDelay(0.2f).SetEase(Ease.OutBack).Restart();
-                textType.text = "...";
+                dialogText.text = "...";
                 // Index 3 belongs to this story; the flag is stored and saved on this last line
                 // only, so leaving before it keeps the story unwatched.
                 GameDataScript.levelsdata.storiesWatched[3] = true;

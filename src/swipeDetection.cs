@@ -20,8 +20,8 @@ public class swipeDetection : MonoBehaviour
 	public static event noSwipe onNoSwipe;
 
 
-	private Vector2 startDelta;
-	private Vector2 endDelta;
+	private Vector2 startPosition;
+	private Vector2 endPosition;
 	private Vector2 swipeDelta;
 	private bool wasSwipe;
 	public float minDist;
@@ -39,14 +39,14 @@ public class swipeDetection : MonoBehaviour
 		{
 			if (Input.GetTouch (0).phase == TouchPhase.Began) 
 			{
-				startDelta = Input.GetTouch (0).position;
+				startPosition = Input.GetTouch (0).position;
 			} 
 		}
 		if (Input.touchCount > 0) 
 		{
 			if (Input.GetTouch (0).phase == TouchPhase.Ended) 
 			{
-				endDelta = Input.GetTouch (0).position;
+				endPosition = Input.GetTouch (0).position;
 				checkSwipe ();
 				if (!wasSwipe) 
 				{
@@ -59,7 +59,7 @@ public class swipeDetection : MonoBehaviour
 		{
 			if (Input.GetTouch(0).phase == TouchPhase.Moved) 
 			{
-				endDelta = Input.GetTouch (0).position;
+				endPosition = Input.GetTouch (0).position;
 				checkSwipe ();
 			} 
 		}
@@ -67,11 +67,11 @@ public class swipeDetection : MonoBehaviour
 		//PC mouse code
 		if (Input.GetMouseButtonDown (0))
 		{
-			startDelta = Input.mousePosition;
+			startPosition = Input.mousePosition;
 		}
 		if (Input.GetMouseButtonUp (0))
 		{
-			endDelta = Input.mousePosition;
+			endPosition = Input.mousePosition;
 			checkSwipe ();
 			if (!wasSwipe) 
 			{
@@ -81,27 +81,27 @@ public class swipeDetection : MonoBehaviour
 		}
 		if (Input.GetMouseButton(0) == true)
 		{
-			endDelta = Input.mousePosition;
+			endPosition = Input.mousePosition;
 			checkSwipe ();
 		}
 	}
 		
 
-	void ResetStartDelta()
+	void ResetStartPosition()
 	{
 		if (Input.touchCount > 0) 
 		{
-			startDelta = Input.GetTouch (0).position;
+			startPosition = Input.GetTouch (0).position;
 		} else 
 		{
-			startDelta = Input.mousePosition;
+			startPosition = Input.mousePosition;
 		}
 	}
 	void checkSwipe()
 	{
 		// This is start minus end, so positive x means the finger moved left. For example, start
 		// (300,0) and end (200,0) give (100,0), which is a left swipe when minDist is 50.
-		swipeDelta = startDelta - endDelta;
+		swipeDelta = startPosition - endPosition;
 		float deltaXabs = Mathf.Abs(swipeDelta.x);
 		float deltaYabs = Mathf.Abs(swipeDelta.y);
 		bool isHorizontalGesture = deltaXabs > deltaYabs;
@@ -117,14 +117,14 @@ public class swipeDetection : MonoBehaviour
 					wasSwipe = true;
 					// Restarting from the current position means a continued drag must cover
 					// minDist again before it fires another swipe.
-					ResetStartDelta();
+					ResetStartPosition();
 
 				}
 				else 
 				{
 					SwipeRight();
 					wasSwipe = true;
-					ResetStartDelta();
+					ResetStartPosition();
 				}
 			}
 			else
@@ -132,13 +132,13 @@ public class swipeDetection : MonoBehaviour
 				if (swipeDelta.y > 0)
 				{
 					SwipeDown ();
-					ResetStartDelta();
+					ResetStartPosition();
 
 				} 
 				else 
 				{
 					SwipeUp ();
-					ResetStartDelta();
+					ResetStartPosition();
 
 				}
 			}
