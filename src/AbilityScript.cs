@@ -213,8 +213,7 @@ public class AbilityScript : MonoBehaviour
                 // reloadTime 10 it shows 00:11 on the first frame and 00:01 in the last second.
                 // Only minutes and seconds are shown.
                 System.TimeSpan t = System.TimeSpan.FromSeconds(reloadTime + 1 - chargeTime);
-                string answer = string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds);
-                abiltyTimerGo.GetComponent<TextMeshProUGUI>().text = answer;
+                abiltyTimerGo.GetComponent<TextMeshProUGUI>().text = string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds);
             }
             else
             {
@@ -263,9 +262,8 @@ public class AbilityScript : MonoBehaviour
             if (isActive && petScript.behavior == ability && activeTime != -1)
             {
                 activeFor -= Time.deltaTime;
-                Image img = abilityActiveImage.transform.GetComponent<Image>();
                 // With activeTime 5 and 2 seconds left, the fill is 0.4.
-                img.fillAmount = activeFor / activeTime;
+                abilityActiveImage.transform.GetComponent<Image>().fillAmount = activeFor / activeTime;
                 if (activeFor <= 0)
                 {
                     deactivateAbility();

@@ -555,11 +555,9 @@ public class GameplayMasterScript : MonoBehaviour {
 		// star collected animation
 		if(GameDataScript.gameMode == "story")
 		{
-			float percentage;
 			// The bar fills in proportion to the third-star score. At 50 of 200 it is a quarter
 			// full.
-			percentage = score/(float)star3Score;
-			starbarFillImage.fillAmount = percentage;
+			starbarFillImage.fillAmount = score/(float)star3Score;
 
 			// Child 1 being active marks a star as earned, so each unlock fires once per round.
 			// InitGame hides it again.
@@ -640,8 +638,7 @@ public class GameplayMasterScript : MonoBehaviour {
 				{
 					levelTime += Time.deltaTime;
 					System.TimeSpan t = System.TimeSpan.FromSeconds(time - levelTime);   
-					string answer = string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds );
-					timerTextTimed.text = answer;
+					timerTextTimed.text = string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds );
 					timerTextTimed.gameObject.SetActive(true);
 				}
 				else
@@ -949,11 +946,9 @@ public class GameplayMasterScript : MonoBehaviour {
 			{
 				newHighScoreText.gameObject.SetActive(false);
 			}
-			string scLevel1 = GameDataScript.gameData.highscore.ToString();
-			long scoreConvert1 = long.Parse(scLevel1);
 
 				// Submit Score
-			SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.SubmitScore("meadows", scoreConvert1);
+			SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.SubmitScore("meadows", GameDataScript.gameData.highscore);
 
 			// log this event
 			SA.Analytics.Google.Manager.Client.SendEventHit("game", "end", "scoreLevel1", score, false);
@@ -970,10 +965,8 @@ public class GameplayMasterScript : MonoBehaviour {
 			{
 				newHighScoreText.gameObject.SetActive(false);
 			}
-			string scLevel2 = GameDataScript.gameData.highscore2.ToString();
-			long scoreConvert2 = long.Parse(scLevel2);
 				// Submit Score
-			SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.SubmitScore("blizzard", scoreConvert2);
+			SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.SubmitScore("blizzard", GameDataScript.gameData.highscore2);
 
 			// log this event
 			SA.Analytics.Google.Manager.Client.SendEventHit("game", "end", "scoreLevel2", score, false);
@@ -989,10 +982,8 @@ public class GameplayMasterScript : MonoBehaviour {
 			{
 				newHighScoreText.gameObject.SetActive(false);
 			}
-			string scLevel3 = GameDataScript.gameData.highscore3.ToString();
-			long scoreConvert3 = long.Parse(scLevel3);
 			// Submit Score
-			SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.SubmitScore("inferno", scoreConvert3);
+			SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance.SubmitScore("inferno", GameDataScript.gameData.highscore3);
 
 			// log this event
 			SA.Analytics.Google.Manager.Client.SendEventHit("game", "end", "scoreLevel3", score, false);

@@ -50,9 +50,7 @@ public class HeartManagerScript : MonoBehaviour
         {
             lifesLeft = GameDataScript.gameData.lifesLeft;
           
-            long temp = Convert.ToInt64(GameDataScript.gameData.loseLifeTimeStamp);
-            
-            lostLifeTimeStamp = DateTime.FromBinary(temp);
+            lostLifeTimeStamp = DateTime.FromBinary(Convert.ToInt64(GameDataScript.gameData.loseLifeTimeStamp));
 
             Debug.Log("loaded time");
             

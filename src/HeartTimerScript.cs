@@ -17,14 +17,12 @@ public class HeartTimerScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        int lifesLeftTemp = GameDataScript.gameData.lifesLeft;
-        heartsAmountText.text = lifesLeftTemp.ToString();
+        heartsAmountText.text = GameDataScript.gameData.lifesLeft.ToString();
 
         if (GameDataScript.gameData.lifesLeft != 5)
         {
             heartsCountdownText.gameObject.SetActive(true);
-            string countdowntext = string.Format("{00:00}:{01:00}", HeartManagerScript.newLifeIn.Minutes, HeartManagerScript.newLifeIn.Seconds);
-            heartsCountdownText.text = countdowntext;
+            heartsCountdownText.text = string.Format("{00:00}:{01:00}", HeartManagerScript.newLifeIn.Minutes, HeartManagerScript.newLifeIn.Seconds);
         }
         else
         {

@@ -254,8 +254,7 @@ public class LevelMapScript : MonoBehaviour
         playerMap.GetComponent<RectTransform>().position = new Vector3(highestLevelStonePosV2.x - 2, highestLevelStonePosV2.y +.5f, highestLevelStonePosV2.z); 
         Debug.Log(playerMap.GetComponent<RectTransform>().anchoredPosition.y + " PLayer Position");
         if(playerMap.GetComponent<RectTransform>().anchoredPosition.y > 300){
-            float scrollvalue = (playerMap.GetComponent<RectTransform>().anchoredPosition.y - 300)/6424;
-            scrollrect.verticalNormalizedPosition = scrollvalue;
+            scrollrect.verticalNormalizedPosition = (playerMap.GetComponent<RectTransform>().anchoredPosition.y - 300)/6424;
         }else{
             scrollrect.verticalNormalizedPosition = 0;
         }

@@ -209,8 +209,7 @@ public class LotteryUiScript : MonoBehaviour {
             {
                 // Random.Range with ints excludes the upper bound, so the coin reward is 50..140
                 // in steps of 10.
-                int cardType = UnityEngine.Random.Range(5, 15) * 10;
-                BuildCoinCard(cardType);
+                BuildCoinCard(UnityEngine.Random.Range(5, 15) * 10);
             }
 
             if (GameDataScript.tutorialData.activeTutorial == 11)
