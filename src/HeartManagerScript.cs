@@ -8,7 +8,7 @@ public class HeartManagerScript : MonoBehaviour
     //this maanges the generation and destruction of hearts
     public static TimeSpan newLifeIn;
 
-    private const int MAX_LIFES = 5;
+    public const int MAX_LIFES = 5;
 
     private static TimeSpan newLifeInterval = new TimeSpan(0, 20, 0);
     

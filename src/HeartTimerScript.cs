@@ -19,7 +19,7 @@ public class HeartTimerScript : MonoBehaviour
     {
         heartsAmountText.text = GameDataScript.gameData.lifesLeft.ToString();
 
-        if (GameDataScript.gameData.lifesLeft != 5)
+        if (GameDataScript.gameData.lifesLeft != HeartManagerScript.MAX_LIFES)
         {
             heartsCountdownText.gameObject.SetActive(true);
             heartsCountdownText.text = string.Format("{00:00}:{01:00}", HeartManagerScript.newLifeIn.Minutes, HeartManagerScript.newLifeIn.Seconds);

@@ -144,7 +144,7 @@ public class ShopScript: MonoBehaviour{
 
 	private void UpdateStoreButtons()
 	{
-		if(GameDataScript.gameData.lifesLeft >= 5)
+		if(GameDataScript.gameData.lifesLeft >= HeartManagerScript.MAX_LIFES)
 		{
 			HeartBuyBtn.interactable = false;
 		}else{
