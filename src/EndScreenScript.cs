@@ -10,7 +10,6 @@ using DG.Tweening;
 using TMPro;
 using GameDataEditor;
 
-using Object = UnityEngine.Object;
 
 /// <summary>
 /// Arcade results screen. Shows the score and coins, and lets the player triple coins by watching a

@@ -1,4 +1,3 @@
-using System;
 using GameDataEditor;
 using LocalizationEditor;
 using UnityEngine;
@@ -7,7 +6,6 @@ using TMPro;
 
 using DG.Tweening;
 
-using Object = UnityEngine.Object;
 
 /// <summary>
 /// Story-mode results screen. Counts the score up, reveals stars as thresholds are passed, and

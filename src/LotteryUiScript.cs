@@ -3,12 +3,10 @@ Handling open the card packs and creating loot cards
 
  */
 
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using GameDataEditor;
-using Object = UnityEngine.Object;
 using LocalizationEditor;
 
 

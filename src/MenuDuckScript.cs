@@ -5,12 +5,6 @@ using UnityEngine;
 /// </summary>
 public class MenuDuckScript : MonoBehaviour {
 
-    /// <summary>
-    /// Watches an object in the menu's falling "garbage patch" and moves it back above the screen
-    /// when it falls too far.
-    /// </summary>
-    public MenuDuckScript() { }
-
     private void Start()
     {
         setPos();

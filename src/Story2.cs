@@ -12,10 +12,6 @@ public class Story2 : StoryScript
 {
     public GameObject storyPetGO;
 
-    public Story2()
-    {
-
-    }
     /// <summary>
     /// Each call sets up a single line from scratch; a number outside 1 to 5 falls to default and
     /// changes nothing.

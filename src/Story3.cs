@@ -11,10 +11,6 @@ using DG.Tweening.Plugins.Options;
 public class Story3 : StoryScript
 {
     public GameObject storyPetGO;
-    public Story3()
-    {
-
-    }
     /// <summary>
     /// Lines build on each other's state, so calling them out of order can leave the pet, outfit or
     /// bubble side wrong.

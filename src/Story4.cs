@@ -11,10 +11,6 @@ using DG.Tweening.Plugins.Options;
 public class Story4 : StoryScript
 {
     public GameObject storyPetGO;
-    public Story4()
-    {
-
-    }
     /// <summary>
     /// A number outside 1 to 6 does nothing; the watched flag is only set by line 6.
     /// </summary>

@@ -196,7 +196,7 @@ public class TutorialStageScript : MonoBehaviour {
 			tutDuck.SetActive (true);
 			(tutDuck.GetComponent<RectTransform> ()).anchoredPosition = new Vector2 (0, 440);
 			handTutorial.SetActive(true);
-			(handTutorial.GetComponent<RectTransform> ()).anchoredPosition = new Vector2 (-0, 360);
+			(handTutorial.GetComponent<RectTransform> ()).anchoredPosition = new Vector2 (0, 360);
 			tutTextField.text = LEManager.Get (LEKeys.Tut5);
 			break;
 
