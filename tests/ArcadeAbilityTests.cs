@@ -5,7 +5,7 @@ using LocalizationEditor;
 using UnityEngine;
 using Xunit;
 
-// Jobs 2 (arcade round) and 5 (abilities in a round).
+// The arcade round and the abilities in a round.
 public class ArcadeAbilityTests : GameTest
 {
 

@@ -1,4 +1,4 @@
-// Jobs 1, 3, 4: the onboarding, pause/resume/home, and the arcade results screen.
+// The onboarding, pause/resume/home, and the arcade results screen.
 using System;
 using GameDataEditor;
 using LocalizationEditor;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// jobs 6 (play screen), 7 (story map), 8 (pre-level overlay), 12 (stories)
+// the play screen, the story map, the pre-level overlay and the stories
 public class PlayScreenMapStoryTests : GameTest
 {
 	// a save past the onboarding and its story tip, on the play screen's story field

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// jobs 16 shop, 17 options, 18 menu and HUD, 19 the TMPro benchmark
+// the shop, options, menu and HUD, and the TMPro benchmark
 public class ShopOptionsMenuTests : GameTest
 {
 	// a save past the onboarding, plus 'item.field':value pairs, then the scene
