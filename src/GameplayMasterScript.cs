@@ -193,15 +193,12 @@ public class GameplayMasterScript : MonoBehaviour {
 	public void InitGame()
 	{
 		// A replay from the pause menu finds the round still running: its pending spawns (an end
-		// screen too) and its ducks go, and the pause closes.
+		// screen too) and its objects go, and the pause closes.
 		if(pauseOverlay.activeSelf)
 		{
 			CancelInvoke ();
 			endtriggered = false;
-			foreach(GameObject duck in GameObject.FindGameObjectsWithTag ("Duck"))
-			{
-				Destroy(duck);
-			}
+			DestroyRoundObjects();
 			ClosePause();
 		}
 		GameDataScript.ChangeState(GameDataScript.GameState.game);
@@ -1000,6 +997,18 @@ public class GameplayMasterScript : MonoBehaviour {
 		ingameCanvas.SetActive (false);
 		// Stops every pending duck spawn and the repeating crate spawn.
 		CancelInvoke ();
+		DestroyRoundObjects();
+		Debug.Log("active Tutorial is " + GameDataScript.tutorialData.activeTutorial);
+		// Ending the onboarding round advances the tutorial.
+		if(GameDataScript.tutorialData.activeTutorial == 9) // boarding tut (mind reading)
+		{
+			tutScript.nextTutorial();
+		}
+	}
+
+	// Removes what a round left on the field, as the end screen, home and a replay from the pause do.
+	void DestroyRoundObjects()
+	{
 		GameObject[] ducks;
 		ducks = GameObject.FindGameObjectsWithTag ("Duck");
 		for(var i = 0 ; i < ducks.Length ; i ++)
@@ -1017,12 +1026,6 @@ public class GameplayMasterScript : MonoBehaviour {
 		Destroy(GameObject.FindGameObjectWithTag("Ammo"));
 		Destroy(GameObject.FindGameObjectWithTag("Fart"));
 		Destroy(GameObject.FindGameObjectWithTag("Sweet"));
-		Debug.Log("active Tutorial is " + GameDataScript.tutorialData.activeTutorial);
-		// Ending the onboarding round advances the tutorial.
-		if(GameDataScript.tutorialData.activeTutorial == 9) // boarding tut (mind reading)
-		{
-			tutScript.nextTutorial();
-		}
 	}
 	
 	//Cache map game screen
@@ -1106,21 +1109,7 @@ public class GameplayMasterScript : MonoBehaviour {
 		pet.SetActive (false);
 		ingameCanvas.SetActive (false);
 		CancelInvoke ();
-		GameObject[] ducks;
-		ducks = GameObject.FindGameObjectsWithTag ("Duck");
-		for(var i = 0 ; i < ducks.Length ; i ++)
-		{
-			Destroy(ducks[i]);
-		}
-		GameObject[] coins;
-		coins = GameObject.FindGameObjectsWithTag ("Coin");
-		for(var i = 0 ; i < coins.Length ; i ++)
-		{
-			Destroy(coins[i]);
-		}
-		Destroy(GameObject.FindGameObjectWithTag("Ammo"));
-		Destroy(GameObject.FindGameObjectWithTag("Fart"));
-		Destroy(GameObject.FindGameObjectWithTag("Sweet"));
+		DestroyRoundObjects();
 		// Restores time, since leaving from pause would otherwise keep the game frozen.
 		Time.timeScale = 1;
 		pauseOverlay.SetActive(false);

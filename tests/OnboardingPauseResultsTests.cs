@@ -135,6 +135,7 @@ public class OnboardingPauseResultsTests : GameTest
 		Click ("pauseButtonGo");
 		Click ("PauseReplay");
 		Assert.Single (GameObject.FindGameObjectsWithTag ("Duck"));
+		Assert.Single (GameObject.FindGameObjectsWithTag ("Ammo"));   // the old round's crate went
 		Assert.DoesNotContain ("button Resume", Screen);
 		Assert.Equal (1f, Time.timeScale);
 		Host.Wait (10f);
